@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class QuestObject : MonoBehaviour {
+	public Image imgItem;
+	public RawImage rawImgItem;
+	public Image imgQuest;
+	public Text textAmountQuest;
+	public Text textDetail;
+	public Text textAmountReward;
+	
+	public RenderTexture renderTexture;
+	public Camera cameraRenderTexture;
+	public Transform pointModel;
+	public string hashItem;
+	
+	public void Show3DImage(GameObject model3d) {
+		if(model3d != null)
+		{
+			imgItem.gameObject.SetActive(false);
+			rawImgItem.gameObject.SetActive(true);
+			cameraRenderTexture.gameObject.SetActive(true);
+			renderTexture = new RenderTexture(256, 256, 0, RenderTextureFormat.Default);
+			renderTexture.depth = 24;
+			cameraRenderTexture.targetTexture = renderTexture;
+			rawImgItem.texture = renderTexture;
+			ZenriVexStaticScript.AddLayerToAllChild(model3d.transform, 8);
+			model3d.transform.parent = pointModel;
+			model3d.transform.localPosition = Vector3.zero;
+			model3d.transform.localScale = new Vector3(19.8f, 19.8f, 19.8f);
+			model3d.transform.localEulerAngles = new Vector3(0, 180, 0);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ShowFirstUI : MonoBehaviour {
+
+	// Use this for initialization
+	public void Start () {
+        PlayerPrefs.SetInt("ShowFirstUI", 1);
+	}
+	
+}
