@@ -1,0 +1,6 @@
+using UnityEngine;
+using System;
+
+public partial class lookAtTarget : MonoBehaviour {
+	public GameObject target;
+}
