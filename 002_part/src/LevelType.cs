@@ -1,0 +1,6 @@
+public enum LevelType {
+	Hero,
+	Dice,
+	Pet,
+	Item
+}
