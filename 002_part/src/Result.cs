@@ -1,0 +1,5 @@
+public class Result
+{
+	public string text;
+	public string error;
+}
