@@ -31,18 +31,23 @@ public class LoginSystem : MonoBehaviour {
 		SaveDataOnDevice.SetTypeID("GUEST");
 		uiLogin.rootLoginButton.SetActive(false);
 
-		CallWWWManager.Instance.CallWWW("GetDataPlayer", Callback_CheckPlayer, PlayerOption(SaveDataOnDevice.GetUDID()));
+		CallWWWManager.Instance.CallWWW("Login", Callback_LoginGuest, LoginOption(SaveDataOnDevice.GetUDID()));
 	}
 
-	public void Callback_CheckPlayer(Result result)
+	public void Callback_LoginGuest(Result result)
 	{
 		if (result.error != null)
 		{
 			Debug.Log(result.error);
 			ShowError();
+			return;
 		}
-		else if (IsPlayerFound(result.text))
+
+		Debug.Log("Callback_LoginGuest : " + result.text);
+		string[] textSplit = result.text.Split(':');
+		if (textSplit[0] == "Success")
 		{
+			SaveDataOnDevice.SetUDIDFromRegister(textSplit[1]);
 			FinishLogin();
 		}
 		else
@@ -59,7 +64,7 @@ public class LoginSystem : MonoBehaviour {
 		{
 			return;
 		}
-		CallWWWManager.Instance.CallWWW("GetDataPlayer", Callback_RestoreID, PlayerOption(uiLogin.inputRestoreID.text.Trim()));
+		CallWWWManager.Instance.CallWWW("Login", Callback_RestoreID, LoginOption(uiLogin.inputRestoreID.text.Trim()));
 	}
 
 	public void Callback_RestoreID(Result result)
@@ -68,15 +73,20 @@ public class LoginSystem : MonoBehaviour {
 		{
 			Debug.Log(result.error);
 			ShowError();
+			return;
 		}
-		else if (IsPlayerFound(result.text))
+
+		Debug.Log("Callback_RestoreID : " + result.text);
+		string[] textSplit = result.text.Split(':');
+		if (textSplit[0] == "Success")
 		{
-			SaveDataOnDevice.SetUDIDFromRegister(uiLogin.inputRestoreID.text.Trim());
+			SaveDataOnDevice.SetUDIDFromRegister(textSplit[1]);
+			uiLogin.rootLoginButton.SetActive(false);
 			FinishLogin();
 		}
 		else
 		{
-			MessageDialog.instance.ShowMessageDialog(LanguageSystem.Instance.GetMessage("RestoreIDFail"), null, true, false);
+			MessageDialog.instance.ShowMessageDialog(LanguageSystem.Instance.GetMessage("RestoreFail"), null, true, false);
 		}
 	}
 	#endregion
@@ -94,7 +104,7 @@ public class LoginSystem : MonoBehaviour {
 		if (convertName != inputName.ToLower())
 		{
 			uiLogin.inputPlayerName.text = convertName;
-			MessageDialog.instance.ShowMessageDialog(LanguageSystem.Instance.GetMessage("RestrictName"), null, true, false);
+			MessageDialog.instance.ShowMessageDialog(LanguageSystem.Instance.GetMessage("NameRestricted"), null, true, false);
 			return;
 		}
 
@@ -102,7 +112,11 @@ public class LoginSystem : MonoBehaviour {
 		uiLogin.rootInputEnterName.SetActive(false);
 		uiLogin.rootSelectHero.SetActive(true);
 
-		CallWWWManager.DataOption option = PlayerOption(SaveDataOnDevice.GetUDID());
+		CallWWWManager.DataOption option = new CallWWWManager.DataOption();
+		option.fieldName.Add("userid");
+		option.fieldParam.Add(SaveDataOnDevice.GetUDID());
+		option.fieldName.Add("facebookid");
+		option.fieldParam.Add(string.Empty);
 		option.fieldName.Add("typeshop");
 		option.fieldParam.Add("HeroData");
 		option.fieldName.Add("data");
@@ -216,9 +230,7 @@ public class LoginSystem : MonoBehaviour {
 
 	void Register(string invitorID)
 	{
-		CallWWWManager.DataOption option = new CallWWWManager.DataOption();
-		option.fieldName.Add("userid");
-		option.fieldParam.Add(SaveDataOnDevice.GetUDID());
+		CallWWWManager.DataOption option = LoginOption(SaveDataOnDevice.GetUDID());
 		option.fieldName.Add("typeid");
 		option.fieldParam.Add(SaveDataOnDevice.GetTypeID());
 		option.fieldName.Add("playername");
@@ -252,29 +264,37 @@ public class LoginSystem : MonoBehaviour {
 		}
 		else
 		{
-			MessageDialog.instance.ShowMessageDialog(LanguageSystem.Instance.GetMessage(textSplit.Length > 1 ? textSplit[1] : result.text), null, true, false);
+			string message = "Fail";
+			if (result.text == "Fail:name")
+			{
+				message = "NameRestricted";
+			}
+			if (result.text == "Fail:nameused")
+			{
+				message = "NameUsed";
+			}
+			if (result.text == "Fail:refer")
+			{
+				message = "InviterNotFound";
+			}
+			if (message == "NameRestricted" || message == "NameUsed")
+			{
+				uiLogin.rootInputInvitorID.SetActive(false);
+				uiLogin.rootInputEnterName.SetActive(true);
+			}
+			MessageDialog.instance.ShowMessageDialog(LanguageSystem.Instance.GetMessage(message), null, true, false);
 		}
 	}
 	#endregion
 
-	CallWWWManager.DataOption PlayerOption(string userID)
+	CallWWWManager.DataOption LoginOption(string userID)
 	{
 		CallWWWManager.DataOption option = new CallWWWManager.DataOption();
 		option.fieldName.Add("userid");
 		option.fieldParam.Add(userID);
-		option.fieldName.Add("facebookid");
-		option.fieldParam.Add(string.Empty);
+		option.fieldName.Add("udid");
+		option.fieldParam.Add(SystemInfo.deviceUniqueIdentifier);
 		return option;
-	}
-
-	bool IsPlayerFound(string text)
-	{
-		if (text == "Nothing return form www" || text.Length == 0)
-		{
-			return false;
-		}
-		Dictionary<string, object> dict = Json.Deserialize(text.Split('|')[0]) as Dictionary<string, object>;
-		return dict != null && dict.ContainsKey("PlayerName") && dict["PlayerName"].ToString() != string.Empty;
 	}
 
 	void ShowError()

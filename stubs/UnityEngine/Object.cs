@@ -46,7 +46,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+            return Engine.objects.Where(g => !g.asset && g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Copy(original, null); }
