@@ -427,7 +427,7 @@ namespace GameServer
                 case "ItemCode":
                     {
                         var code = List("itemCodes").FirstOrDefault(c => S(c[0]) == F("code"));
-                        if (code == null) return null;
+                        if (code == null) throw new KeyNotFoundException("Invalid code");
                         Give(me, S(code[1]), I(code[2]));
                         return "Success";
                     }

@@ -50,7 +50,7 @@ namespace GameServer
             {
                 HttpListenerContext ctx;
                 try { ctx = l.GetContext(); } catch { return; }
-                try { Serve(ctx); } catch (Exception e) { Console.WriteLine("[GameServer] " + e); Reply(ctx, 500, e.Message); }
+                try { Serve(ctx); } catch (KeyNotFoundException e) { Reply(ctx, 404, e.Message); } catch (Exception e) { Console.WriteLine("[GameServer] " + e); Reply(ctx, 500, e.Message); }
             }
         }
 
