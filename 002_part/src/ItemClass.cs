@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ItemClass {
+	public int						id;
+	public int						lv;
+	public string					rank = string.Empty;
+	public float					statsGold;
+	public float					statsExp;
+	public float					statsScore;
+	public float					statsDiceControl;
+	public float					statsLuck;
+}

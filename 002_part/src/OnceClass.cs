@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class OnceClass {
+	public CharacterClass			character;
+	public bool						breakBool;
+}
