@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public partial class GameMainScrip : Photon.MonoBehaviour
 {
-	IEnumerator RunIgnorePlayer(CharacterClass target, int tarField,float time){
+	IEnumerator RunIgnorePlayer(CharacterClass target, int tarField,float time = 0){
 		if(target.onField==tarField)yield break;
 		int curField = target.onField;
 		int step = curField-tarField;

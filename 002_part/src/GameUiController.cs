@@ -91,7 +91,7 @@ public class GameUiController : MonoBehaviour
 		StartCoroutine (InGameTutorial.myInstant.IEshowTutorial (GameMainScrip.myInstant.thisGame.nowEventGameInt));
 	}
 
-	public void showLogWithMessage (int logNumber, string user, string reciever, int value)
+	public void showLogWithMessage (int logNumber, string user, string reciever = "", int value = 0)
 	{
 		GameObject log = Instantiate (Resources.Load ("Game/Prefab/Log/Log")) as GameObject;
 		log.transform.SetParent (logPanel.transform.GetChild (0));
@@ -637,7 +637,7 @@ public class GameUiController : MonoBehaviour
 
 	//============================== TOOL
 
-	public IEnumerator IECanvasGroupFade (GameObject objSender, bool fadeInBool, float timeFloat, bool setActiveBool)
+	public IEnumerator IECanvasGroupFade (GameObject objSender, bool fadeInBool, float timeFloat, bool setActiveBool = true)
 	{
 		if (setActiveBool) {
 			objSender.SetActive (true);
