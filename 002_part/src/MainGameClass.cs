@@ -3,7 +3,9 @@ using System.Collections.Generic;
 
 public class MainGameClass {
 	public enum GameMode{normal};
-	public enum GamePhase{beforeGame,start,selectWhoFirst,gameing,endGame};
+	//	start is the same value as beforeGame: nothing sets either; the 45-second connection wait runs while
+	//	the phase is start, and the master deals the who-plays-first cards while it is beforeGame.
+	public enum GamePhase{beforeGame,selectWhoFirst,gameing,endGame,start = beforeGame};
 	public enum GameStage{eventing,waitForRolldice,waitForSelectFirstCard,waitForSelectLuckyDraw,waitForSelectChestDraw,waitForSelectChestChoose,waitForSelectSupply};
 	//	The numbers are the saved "mainMode": 0 normal, 2 set by InGameSetMainMode.setPresentMode, 3 tutorial.
 	public enum MainMode{normal = 0,present = 2,tutorial = 3};

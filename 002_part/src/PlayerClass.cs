@@ -2,7 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 public class PlayerClass {
-	public enum PlayerStatus{Online,play,ai,autoPlay,disconnect,reconnect,leave};
+	//	Online is the same value as play (a person playing his own turns): the turn timer tests Online
+	//	to force auto play, the auto play button switches between play and autoPlay.
+	public enum PlayerStatus{play,ai,autoPlay,disconnect,reconnect,leave,Online = play};
 	public enum CheckScoreSelect{none,selectHigh,selectLow,userSelect};
 	//	forword is the same value as forward: the code sets the one and tests the other.
 	public enum SetDiceDirection{forward,backward,forword = forward};
