@@ -19,6 +19,7 @@ namespace Host
             { "splash", Splash },
             { "LoginScene", () => { } },
             { "MainScene", MainScene },
+            { "TestSpawn", () => new GameObject("TestSpawn").AddComponent<TestSpawn>() },
         };
 
         public static void Build(string name)

@@ -1,0 +1,134 @@
+// Stand-in for Photon PUN's PhotonNetwork: no Photon server can be had, so the rooms live in this process.
+// Connecting, creating and joining take one frame, as a server's answer would, and the local player is
+// the master client of its room. The callbacks (OnJoinedLobby, OnJoinedRoom, ...) are sent by name to
+// every active object, as PUN does, from a hidden "PhotonMono" object that is kept across scenes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public enum ConnectionState { Disconnected, Connecting, Connected, Disconnecting, InitializingApplication }
+
+public static class PhotonNetwork
+{
+	static readonly Dictionary<string, Room> rooms = new Dictionary<string, Room>();
+	static readonly List<Action> answers = new List<Action>();
+	static PhotonHandler handler;
+
+	public static ConnectionState connectionState { get; private set; }
+	public static bool connected { get { return connectionState == ConnectionState.Connected; } }
+	/// <summary>On connecting, join the lobby (OnJoinedLobby) rather than stay on the master server (OnConnectedToMaster).</summary>
+	public static bool autoJoinLobby = true;
+	public static PhotonPlayer player { get; } = new PhotonPlayer();
+	public static Room room { get; private set; }
+	public static PhotonPlayer[] playerList { get { return room != null ? room.players.ToArray() : new[] { player }; } }
+	/// <summary>The server's clock: here the game's own time, as the server is in this process.</summary>
+	public static double time { get { return Time.time; } }
+
+	/// <summary>The round trip to a server in this process.</summary>
+	public static int GetPing() { return 0; }
+
+	public static bool ConnectUsingSettings(string gameVersion)
+	{
+		if (connectionState != ConnectionState.Disconnected) return false;
+		connectionState = ConnectionState.Connecting;
+		Answer(() =>
+		{
+			connectionState = ConnectionState.Connected;
+			Send(autoJoinLobby ? "OnJoinedLobby" : "OnConnectedToMaster");
+		});
+		return true;
+	}
+
+	public static bool CreateRoom(string roomName)
+	{
+		if (!connected || room != null) { Debug.LogError("CreateRoom failed: not connected, or already in a room."); return false; }
+		Answer(() =>
+		{
+			if (rooms.ContainsKey(roomName)) { Send("OnPhotonCreateRoomFailed", new object[] { 32766, "A game with the specified id already exist." }); return; }
+			rooms[roomName] = new Room(roomName);
+			Enter(rooms[roomName]);
+			Send("OnCreatedRoom");
+			Send("OnJoinedRoom");
+		});
+		return true;
+	}
+
+	public static bool JoinRoom(string roomName)
+	{
+		if (!connected || room != null) { Debug.LogError("JoinRoom failed: not connected, or already in a room."); return false; }
+		Answer(() =>
+		{
+			if (!rooms.TryGetValue(roomName, out Room r) || !r.IsOpen) { Send("OnPhotonJoinRoomFailed", new object[] { 32758, "Game does not exist" }); return; }
+			Enter(r);
+			Send("OnJoinedRoom");
+		});
+		return true;
+	}
+
+	public static bool JoinRandomRoom()
+	{
+		if (!connected || room != null) { Debug.LogError("JoinRandomRoom failed: not connected, or already in a room."); return false; }
+		Answer(() =>
+		{
+			Room r = rooms.Values.FirstOrDefault(x => x.IsOpen && x.IsVisible);
+			if (r == null) { Send("OnPhotonRandomJoinFailed", new object[] { 32760, "No match found" }); return; }
+			Enter(r);
+			Send("OnJoinedRoom");
+		});
+		return true;
+	}
+
+	public static void Disconnect()
+	{
+		if (connectionState == ConnectionState.Disconnected) return;
+		bool wasInRoom = room != null;
+		if (wasInRoom) room.players.Remove(player);
+		room = null;
+		connectionState = ConnectionState.Disconnected;
+		Answer(() =>
+		{
+			if (wasInRoom) Send("OnLeftRoom");
+			Send("OnDisconnectedFromPhoton");
+		});
+	}
+
+	static void Enter(Room r)
+	{
+		r.players.Add(player);
+		r.master = r.players[0];
+		room = r;
+	}
+
+	/// <summary>Calls the named method on every active object's components (PUN's messages).</summary>
+	static void Send(string message, object arg = null)
+	{
+		foreach (GameObject g in UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>().Select(m => m.gameObject).Distinct().ToList())
+			if (g) g.SendMessage(message, arg);
+	}
+
+	/// <summary>Runs the server's answer on a later frame.</summary>
+	static void Answer(Action a)
+	{
+		if (!handler)
+		{
+			var go = new GameObject("PhotonMono");
+			UnityEngine.Object.DontDestroyOnLoad(go);
+			handler = go.AddComponent<PhotonHandler>();
+		}
+		answers.Add(a);
+	}
+
+	internal static void Dispatch()
+	{
+		List<Action> now = answers.ToList();
+		answers.Clear();
+		foreach (Action a in now) a();
+	}
+}
+
+/// <summary>PUN's hidden component that hands the server's answers to the game each frame.</summary>
+class PhotonHandler : UnityEngine.MonoBehaviour
+{
+	void Update() { PhotonNetwork.Dispatch(); }
+}
