@@ -133,7 +133,14 @@ namespace UnityEngine
             return c;
         }
         public Component GetComponent(string type) { return components.FirstOrDefault(x => x.GetType().Name == type); }
-        public T[] GetComponents<T>() { return components.Where(x => !x.destroyed).OfType<T>().ToArray(); }
+        public T[] GetComponents<T>()
+        {
+            T[] found = components.Where(x => !x.destroyed).OfType<T>().ToArray();
+            // A blank placeholder answers with blank parts: two, as the game's windows hold an open and a close tween.
+            if (found.Length == 0 && blank && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+                return new[] { (T)(object)AddComponent(typeof(T)), (T)(object)AddComponent(typeof(T)) };
+            return found;
+        }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
