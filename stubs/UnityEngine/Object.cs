@@ -176,7 +176,7 @@ namespace UnityEngine
             string[] path = name.Trim('/').Split('/');
             foreach (GameObject g in Engine.objects.ToArray())
             {
-                if (!g.activeInHierarchy || g.name != path[path.Length - 1]) continue;
+                if (g.asset || !g.activeInHierarchy || g.name != path[path.Length - 1]) continue;
                 Transform t = g.transform;
                 bool ok = true;
                 for (int i = path.Length - 2; i >= 0 && ok; i--) { t = t.parent; ok = t != null && t.name == path[i]; }
@@ -188,7 +188,7 @@ namespace UnityEngine
         public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
-            return Engine.objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
+            return Engine.objects.Where(g => !g.asset && g.activeInHierarchy && g.tag == tag).ToArray();
         }
         public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
     }
