@@ -538,7 +538,7 @@ public partial class InfoManager : MonoBehaviour {
                         GameObject inbox = (GameObject)Instantiate(uiInfo.inboxObjectPref, Vector3.zero, Quaternion.identity);
                         inbox.transform.parent = uiInfo.gridScrollInbox;
                         inbox.transform.localScale = new Vector3(1f, 1f, 1f);
-                        InboxObject inboxObj = inbox.GetComponent<InboxObject>();
+                        NoticeObject inboxObj = inbox.GetComponent<NoticeObject>();
                         if (N["ItemID"].ToString().Substring(0, 4) == "Deck") {
                             inboxObj.imgItem.sprite = LoadingAssetBundle.Instance.LoadSpriteABs(N["ItemID"].ToString().Substring(0, 4) + "UI" + N["ItemID"].ToString().Substring(4));
                         }

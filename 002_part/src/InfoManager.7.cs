@@ -45,7 +45,7 @@ public partial class InfoManager : MonoBehaviour {
 					goInitInboxObject.transform.parent = uiInfo.gridScrollInbox;
 					goInitInboxObject.transform.localScale = new Vector3(1,1,1);
 					
-					InboxObject inboxObj = goInitInboxObject.GetComponent<InboxObject>();
+					NoticeObject inboxObj = goInitInboxObject.GetComponent<NoticeObject>();
 					
 					if(itemJSON["ItemID"].ToString().Substring(0,4) == "Deck"){
 						inboxObj.imgItem.sprite = LoadingAssetBundle.Instance.LoadSpriteABs(itemJSON["ItemID"].ToString().Substring(0,4)+"UI"+itemJSON["ItemID"].ToString().Substring(4));

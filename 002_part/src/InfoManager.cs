@@ -21,7 +21,7 @@ public partial class InfoManager : MonoBehaviour
 	public List<RankObject> friendGameWindowObject = new List<RankObject>();
 	public List<RankObject> friendRequestWindowObject = new List<RankObject>();
 	public List<RewardObject> rewardObjectList = new List<RewardObject>();
-	public List<InboxObject> inboxObjectList = new List<InboxObject>();
+	public List<NoticeObject> inboxObjectList = new List<NoticeObject>();
 	public List<QuestObject> questObjectList = new List<QuestObject>();
 
 	public PlayerData myPlayer;
