@@ -38,10 +38,7 @@ public class RoomMatching : Photon.MonoBehaviour {
 		if(isReconnect) {
 			PhotonNetwork.JoinRoom(roomReconnectName);
 		} else if(isMaster) {
-			RoomOptions roomOptions = new RoomOptions();
-			roomOptions.MaxPlayers = (byte)maxPlayer;
-			roomOptions.CustomRoomProperties = NewRoomProperties();
-			PhotonNetwork.CreateRoom(InfoManager.instance.myPlayer.userID + "_" + System.DateTime.Now.Ticks, roomOptions, null);
+			PhotonNetwork.CreateRoom(InfoManager.instance.myPlayer.userID + "_" + System.DateTime.Now.Ticks);
 		} else {
 			PhotonNetwork.JoinRoom(SessionUpdate.instance.roomName);
 		}
@@ -50,6 +47,8 @@ public class RoomMatching : Photon.MonoBehaviour {
 	public void OnJoinedRoom() {
 		Debug.Log("Joined room : " + PhotonNetwork.room.Name);
 		GlobalSettings.isOnline = true;
+		if(isMaster && !isReconnect)
+			PhotonNetwork.room.SetCustomProperties(NewRoomProperties());
 		UIInfo uiInfo = InfoManager.instance.uiInfo;
 		uiInfo.DeactiveLoadingScreen();
 		if(isReconnect) {
@@ -120,16 +119,20 @@ public class RoomMatching : Photon.MonoBehaviour {
 		}
 	}
 
-	// only the master sends a player out of the room
+	// only the master sends a player out of the room: the player kicked leaves it
 	public void CallKickPlayer(string userID) {
-		if(!PhotonNetwork.isMasterClient || userID == InfoManager.instance.myPlayer.userID)
+		if(!PhotonNetwork.player.IsMasterClient || userID == InfoManager.instance.myPlayer.userID)
 			return;
-		for(int i = 0; i < PhotonNetwork.playerList.Length; i++) {
-			if(PhotonNetwork.playerList[i].CustomProperties["UserID"].ToString() == userID) {
-				PhotonNetwork.CloseConnection(PhotonNetwork.playerList[i]);
-			}
-		}
-		RefreshPlayerInRoom();
+		photonView.RPC("GetKickFromRoom", PhotonTargets.All, userID);
+	}
+
+	public void GetKickFromRoom(string userID) {
+		if(userID != InfoManager.instance.myPlayer.userID)
+			return;
+		GlobalSettings.isOnline = false;
+		PhotonNetwork.Disconnect();
+		InfoManager.instance.uiInfo.panel_InviteMultiplayer.SetActive(false);
+		MessageDialog.instance.ShowMessageDialog(LanguageSystem.Instance.GetMessage("KickFromRoom"), null, true, false);
 	}
 
 	bool IsInRoom(string userID) {
