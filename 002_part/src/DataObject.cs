@@ -20,6 +20,7 @@ public class DataObject {
 	public float statControl;
 	public float statLuck;
 
+	public string name;
 	public string nameEN;
 	public string nameTH;
 	public string goldPrice;
@@ -38,6 +39,15 @@ public class DataObject {
 	public string passiveNoteTH_3;
 	public string unlockNoteEN;
 	public string unlockNoteTH;
+
+	public string shotNote;
+	public string passiveNote_1;
+	public string passiveNote_2;
+	public string passiveNote_3;
+	public string passiveDetail_1;
+	public string passiveDetail_2;
+	public string passiveDetail_3;
+	public string unlockNote;
 
 	public int priceCubic;
 	public int sellPriceCubic;

@@ -16,7 +16,7 @@ public partial class InfoManager : MonoBehaviour {
 		if (result.error != null) {
 			Debug.Log (result.error);
 			debug += result.error + "\n";
-			MessageDialog.instance.ShowMessageDialog (LanguageSystem.Instance.GetMessage ("Error"), point => 
+			MessageDialog.instance.ShowMessageDialog (LanguageSystem.Instance.GetMessage ("Error"), () => 
 				{
 					Application.LoadLevel ("LoginScene");
 				}, true, false);
@@ -387,7 +387,7 @@ public partial class InfoManager : MonoBehaviour {
 
 			if (dict ["RoomProcess"].ToString () != string.Empty) {
 				uiInfo.ActiveLoadingScreen (false, false);
-				MessageDialog.instance.ShowMessageDialog (LanguageSystem.Instance.GetMessage ("HaveReconnect"), point => {
+				MessageDialog.instance.ShowMessageDialog (LanguageSystem.Instance.GetMessage ("HaveReconnect"), () => {
 					RoomMatching.instance.roomReconnectName = dict ["RoomProcess"].ToString ();
 					RoomMatching.instance.ConnectToServer (true);
 
@@ -541,7 +541,7 @@ public partial class InfoManager : MonoBehaviour {
 		uiInfo.DeactiveLoadingScreen();
 		if (result.error != null) {
 			Debug.Log (result.error);
-			MessageDialog.instance.ShowMessageDialog (LanguageSystem.Instance.GetMessage ("Error"), point => 
+			MessageDialog.instance.ShowMessageDialog (LanguageSystem.Instance.GetMessage ("Error"), () => 
 				{
 					Application.LoadLevel ("LoginScene");
 				}, true, false);
@@ -620,7 +620,7 @@ public partial class InfoManager : MonoBehaviour {
 		uiInfo.DeactiveLoadingScreen ();
 		if (result.Error != null) {
 			Debug.Log (result.Error);
-			MessageDialog.instance.ShowMessageDialog (LanguageSystem.Instance.GetMessage ("Error"), point => 
+			MessageDialog.instance.ShowMessageDialog (LanguageSystem.Instance.GetMessage ("Error"), () => 
 				{
 					Application.LoadLevel ("LoginScene");
 				}, true, false);

@@ -178,6 +178,7 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
+        public bool playOnAwake { get; set; } = true;
         public bool mute { get; set; }
         public float pitch { get; set; } = 1f;
         public bool isPlaying { get; private set; }
@@ -201,6 +202,7 @@ namespace UnityEngine
         public float duration { get; set; } = 1f;
         public bool isPlaying { get; private set; }
         public bool loop { get; set; }
+        public bool playOnAwake { get; set; } = true;
         public float startSize { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public void Play() { isPlaying = true; }
