@@ -46,7 +46,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+            return Engine.objects.Where(g => !g.asset && g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Copy(original, null); }
@@ -133,7 +133,14 @@ namespace UnityEngine
             return c;
         }
         public Component GetComponent(string type) { return components.FirstOrDefault(x => x.GetType().Name == type); }
-        public T[] GetComponents<T>() { return components.Where(x => !x.destroyed).OfType<T>().ToArray(); }
+        public T[] GetComponents<T>()
+        {
+            T[] found = components.Where(x => !x.destroyed).OfType<T>().ToArray();
+            // A blank placeholder answers with blank parts: two, as the game's windows hold an open and a close tween.
+            if (found.Length == 0 && blank && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+                return new[] { (T)(object)AddComponent(typeof(T)), (T)(object)AddComponent(typeof(T)) };
+            return found;
+        }
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive)
         {
@@ -291,7 +298,7 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
+        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
         public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 
