@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 namespace Host
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         /// <summary>Build order: SettingSceneScrip loads index 1.</summary>
         public static readonly string[] Order = { "SettingScene", "splash", "LoginScene", "MainScene", "GameScene" };
@@ -73,8 +73,8 @@ namespace Host
             return Obj(name, parent).AddComponent<InputField>();
         }
 
-        /// <summary>The persistent services (DontDestroyOnLoad) and the login views.</summary>
-        static void LoginScene()
+        /// <summary>The persistent services (DontDestroyOnLoad) the login scene leaves to the next scenes.</summary>
+        static void Services()
         {
             var control = Obj("ControlDevelop").AddComponent<ControlDevelop>();
             control.url = ServerUrl;
@@ -89,6 +89,11 @@ namespace Host
             dialog.textMessage = Label("TextMessage", dialog.rootDialog.transform);
             dialog.buttonOk = Btn("ButtonOk", dialog.rootDialog.transform, dialog.ButtonOk).gameObject;
             dialog.buttonCancel = Btn("ButtonCancel", dialog.rootDialog.transform, dialog.ButtonCancel).gameObject;
+        }
+
+        static void LoginScene()
+        {
+            Services();
 
             Transform canvas = Obj("Canvas").transform;
             var fade = Obj("UIFadeBlackScreen", canvas).AddComponent<UIFadeBlackScreen>();
@@ -156,11 +161,6 @@ namespace Host
             patchTool.buttonSendData.SetActive(false);
             patchTool.textTypeAction = Label("TextTypeAction", patchTool.transform);
             patchTool.textDebug = Label("TextDebug", patchTool.transform);
-        }
-
-        static void MainScene()
-        {
-            new GameObject("MainSetRes").AddComponent<MainSetResScrip>();
         }
     }
 }

@@ -245,6 +245,7 @@ namespace GameServer
                     return "Success#" + (604800 - Now % 604800) + "#" + string.Join("|", List("rankReward").Select(r => Json(new Dictionary<string, object> { ["Reward"] = S(r[0]), ["Amount"] = S(r[1]) })));
                 case "GetFriendList":
                     {
+                        if (me == null) return NR;
                         var fr = me.Friends.Select(x => Get(x, false)).Where(x => x != null).ToList();
                         if (fr.Count == 0) return NR;
                         Func<Player, long> fin = x => me.PointSent.TryGetValue(x.UserID, out var t) ? t : Now;
@@ -343,11 +344,11 @@ namespace GameServer
                         int stamped = (daily ? me.DailyDays : me.CheckDays - 1) % table.Count + 1;
                         if (daily)
                         {
-                            string data = string.Join("!", table.Select(t => $"{S(t[0])}/{S(t[1])}/{S(t[2])}/{S(t[3])}/{S(t[4])}"));
+                            string data = string.Join("!", table.Select(t => $"{S(t[1])}/{S(t[2])}/{S(t[0])}/{S(t[3])}/{S(t[4])}"));
                             return $"{Json(new Dictionary<string, object> { ["Data"] = data })}|{(me.DailyDays - 1) % table.Count + 1}|{idx}|{rid}|{ramt}";
                         }
                         var pages = table.Select((t, i) => (t, i)).GroupBy(x => x.i / 7).Take(4).Select(g =>
-                            Json(new Dictionary<string, object> { ["Data"] = string.Join("!", g.Select(x => $"{S(x.t[0])}/{S(x.t[1])}/{S(x.t[3])}")) }));
+                            Json(new Dictionary<string, object> { ["Data"] = string.Join("!", g.Select(x => $"{S(x.t[1])}/{S(x.t[0])}/{S(x.t[2])}")) }));
                         return $"{string.Join("#", pages)}|{stamped}|{idx}|{rid}|{ramt}";
                     }
                 case "UpdateDataQuest": return "Success";

@@ -367,8 +367,8 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject)) return Blank(name);
             if (typeof(Component).IsAssignableFrom(type))
-                return type.IsAbstract ? null : (object)Blank(name).GetComponent(type);
-            if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract) { var o = (Object)Activator.CreateInstance(type, true); o.name = name; return o; }
+                return type.IsAbstract ? null : (object)BlankChild(Blank(name + " parent").transform, name).gameObject.GetComponent(type);
+            if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) { var o = (Object)Activator.CreateInstance(type, true); o.name = name; return o; }
             return null;
         }
 
@@ -393,6 +393,13 @@ namespace UnityEngine
                     }
                     if (typeof(Object).IsAssignableFrom(ft)) f.SetValue(c, BlankOf(ft, f.Name));
                     else if (ft == typeof(string)) f.SetValue(c, "");
+                    else if (ft.IsArray && c is Component owner && owner.gameObject.blank && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                    {
+                        // a missing prefab's arrays: blank parts for the indices the code reaches
+                        Array a = Array.CreateInstance(ft.GetElementType(), 8);
+                        for (int i = 0; i < a.Length; i++) a.SetValue(BlankOf(ft.GetElementType(), f.Name + i), i);
+                        f.SetValue(c, a);
+                    }
                     else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
                     else if (typeof(UnityEventBase).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(c, Activator.CreateInstance(ft));
