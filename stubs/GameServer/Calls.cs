@@ -338,7 +338,7 @@ namespace GameServer
                         {
                             idx = (daily ? me.DailyDays : me.CheckDays) % table.Count;
                             rid = S(table[idx][1]); ramt = S(table[idx][2]);
-                            Give(me, rid, int.Parse(ramt));
+                            me.Mail.Add(new Owned { Slot = me.NewSlot(), ID = rid, Amount = int.Parse(ramt), Type = (daily ? "Daily login" : "Check-in") + " x" + ramt });
                             if (daily) { me.DailyDate = today; me.DailyDays++; } else { me.CheckDate = today; me.CheckDays++; }
                         }
                         int stamped = (daily ? me.DailyDays : me.CheckDays - 1) % table.Count + 1;
