@@ -19,6 +19,7 @@ namespace Host
         {
             string step = Environment.GetEnvironmentVariable("UNITY_FRAME_STEP");
             Time.step = step != null ? float.Parse(step, CultureInfo.InvariantCulture) : 1f / 30f;
+            if (PhotonNetwork.connected) { PhotonNetwork.Disconnect(); Engine.Frame(); }
             Engine.Reset();
             Engine.BuildScenes = Scenes.Order;
             Engine.SceneBuilder = Scenes.Build;
