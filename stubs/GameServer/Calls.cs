@@ -85,6 +85,8 @@ namespace GameServer
                         if (o == null) return "Fail : not owned";
                         int k = N("slotcard") - 1;
                         if (k < 0 || k >= slots.Length) k = Math.Max(0, Array.IndexOf(slots, ""));
+                        if (t == "Item" && me.LV < I(List("itemSlotLevel").ElementAt(k))) return "Fail : slot locked";
+                        if (slots[k] != "" && slots[k] != o.Slot) return "Fail : slot used";
                         for (int i = 0; i < slots.Length; i++) if (slots[i] == o.Slot) slots[i] = "";
                         slots[k] = o.Slot;
                         return "Success";
@@ -176,16 +178,22 @@ namespace GameServer
                             me.Cubic -= I(e["Price"]); AddCraft(me, slot, 1);
                             return "Success:" + slot;
                         }
-                        var it = Find(slot) ?? Find(me.Crafts.FirstOrDefault(x => x.Slot == slot)?.ID ?? "");
-                        if (it == null || it["ResourceID1"] == null) return "Fail:rs";
+                        // BuildItem: the chosen inventory item, its resources and gold make a random item of the next rank.
+                        var own = me.Items.FirstOrDefault(x => x.Slot == slot && !me.ItemSlot.Contains(x.Slot));
+                        var it = Find(own?.ID ?? "");
+                        int r = "CREU".IndexOf(S(it?["Rank"]));
+                        var next = List("catalog.ItemData").Where(x => r >= 0 && r < 3 && S(x["Rank"]) == "CREU"[r + 1].ToString()).ToList();
+                        if (it == null || it["ResourceID1"] == null || next.Count == 0) return "Fail:rs";
                         if (me.LV < I(it["BuildLevel"])) return "Fail:lv";
                         for (int i = 1; i <= 4; i++)
                             if (S(it["ResourceID" + i]) != "" && (me.Crafts.FirstOrDefault(x => x.ID == S(it["ResourceID" + i]))?.Amount ?? 0) < I(it["ResourceAmount" + i])) return "Fail:rs";
                         if (me.Gold < I(it["PriceCraft"])) return "Fail:gl";
                         me.Gold -= I(it["PriceCraft"]);
                         for (int i = 1; i <= 4; i++) if (S(it["ResourceID" + i]) != "") AddCraft(me, S(it["ResourceID" + i]), -I(it["ResourceAmount" + i]));
-                        Give(me, S(it["ItemID"]), 1);
-                        return "Success:" + S(it["ItemID"]);
+                        me.Items.Remove(own);
+                        string made = S(next[Random.Shared.Next(next.Count)]["ItemID"]);
+                        Give(me, made, 1);
+                        return "Success:" + made;
                     }
                 case "BuyGold":
                 case "BuyMeat":
@@ -227,7 +235,7 @@ namespace GameServer
                         var list = call == "SellItem" ? me.Items : me.Cards; var slots = call == "SellItem" ? me.ItemSlot : me.CardSlot;
                         var o = list.FirstOrDefault(x => x.Slot == F("uniqueslot"));
                         if (o == null || slots.Contains(o.Slot)) return "Fail";
-                        list.Remove(o); me.Gold += I(Find(o.ID)?["SellPrice"] ?? Find(o.ID)?["GoldPrice"]) / 2;
+                        list.Remove(o); me.Gold += I(Find(o.ID)?["GoldPrice"]);   // the price the client shows ("GetPrice")
                         return "Success";
                     }
 
@@ -526,7 +534,7 @@ namespace GameServer
                 bool own = p.Levels.ContainsKey(id);
                 bool equip = id == p.HeroID || id == p.PetID || id == p.DiceID;
                 string lv = own ? p.Levels[id].ToString() : "";
-                string lockS = own || S(e["CodeUnLock"]) == "" ? "Pass" : "Lock";
+                string lockS = own || I(e["GemPrice"]) == 0 ? "Pass" : "Lock";   // Lock: shown and sold for gem
                 return $"{Json(e)}/{lockS}/{(own ? "Exist" : "NonExist")}/{(equip ? "Equip" : "NonEquip")}/{lv}/{UpPrice("Gold", own ? p.Levels[id] : 0)}";
             }));
         }

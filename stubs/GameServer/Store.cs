@@ -104,7 +104,7 @@ namespace GameServer
             else if (id.StartsWith("FP")) p.FriendPoint += amount;
             else if (id.StartsWith("Score")) p.Score += amount;
             else if (id.StartsWith("Hero") || id.StartsWith("Pet") || id.StartsWith("Dice")) { if (!p.Levels.ContainsKey(id)) p.Levels[id] = 1; }
-            else if (id.StartsWith("Item")) for (int i = 0; i < amount; i++) p.Items.Add(new Owned { Slot = p.NewSlot(), ID = id });
+            else if (id.StartsWith("Item")) for (int i = 0; i < amount; i++) p.Items.Add(new Owned { Slot = p.NewSlot(), ID = id, Upgrade = 1 });
             else if (id.StartsWith("Card")) for (int i = 0; i < amount; i++) p.Cards.Add(new Owned { Slot = p.NewSlot(), ID = id });
             else if (id.StartsWith("Craft")) AddCraft(p, id, amount);
             else if (id.StartsWith("Deck") || id.StartsWith("Tresure")) for (int i = 0; i < amount; i++) Give(p, Draw(id), 1);

@@ -180,6 +180,7 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public float pitch { get; set; } = 1f;
+        public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
