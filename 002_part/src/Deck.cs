@@ -1,9 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The deck model's card face: the card that came out of a bought deck shows here (UIShop.WaitAnimationRandomCard).
-public class Deck : MonoBehaviour
-{
+// The deck model UIShop opens: the card drawn shows its picture, name and description on it.
+public class Deck : MonoBehaviour {
 	public Image imgCard;
 	public Text nameCard;
 	public Text discriptionCard;
