@@ -19,6 +19,7 @@ namespace Host
             { "splash", Splash },
             { "LoginScene", () => { } },
             { "MainScene", MainScene },
+            { "GameScene", GameScene.Build },
             { "TestSpawn", () => new GameObject("TestSpawn").AddComponent<TestSpawn>() },
         };
 

@@ -21,6 +21,23 @@ public static class PhotonNetwork
 	public static bool autoJoinLobby = true;
 	public static PhotonPlayer player { get; } = new PhotonPlayer();
 	public static Room room { get; private set; }
+	/// <summary>The room's master client; in offline mode with no room the local player; else null.</summary>
+	public static PhotonPlayer masterClient { get { return room != null ? room.master : offline ? player : null; } }
+	/// <summary>Offline mode: connected at once, and a created room is entered at once, with no server (as PUN's).</summary>
+	public static bool offlineMode
+	{
+		get { return offline; }
+		set
+		{
+			if (value == offline) return;
+			if (value && connectionState != ConnectionState.Disconnected) { Debug.LogError("Can't start offline mode while connected."); return; }
+			offline = value;
+			if (!value) { room = null; connectionState = ConnectionState.Disconnected; return; }
+			connectionState = ConnectionState.Connected;
+			Send("OnConnectedToMaster");
+		}
+	}
+	static bool offline;
 	public static PhotonPlayer[] playerList { get { return room != null ? room.players.ToArray() : new[] { player }; } }
 	/// <summary>The server's clock: here the game's own time, as the server is in this process.</summary>
 	public static double time { get { return Time.time; } }
@@ -43,6 +60,13 @@ public static class PhotonNetwork
 	public static bool CreateRoom(string roomName)
 	{
 		if (!connected || room != null) { Debug.LogError("CreateRoom failed: not connected, or already in a room."); return false; }
+		if (offline)
+		{
+			Enter(new Room(roomName));
+			Send("OnCreatedRoom");
+			Send("OnJoinedRoom");
+			return true;
+		}
 		Answer(() =>
 		{
 			if (rooms.ContainsKey(roomName)) { Send("OnPhotonCreateRoomFailed", new object[] { 32766, "A game with the specified id already exist." }); return; }
@@ -79,9 +103,26 @@ public static class PhotonNetwork
 		return true;
 	}
 
+	/// <summary>Makes another player of the room its master client (only the master may).</summary>
+	public static bool SetMasterClient(PhotonPlayer masterClientPlayer)
+	{
+		if (room == null || !player.IsMasterClient || !room.players.Contains(masterClientPlayer)) return false;
+		room.master = masterClientPlayer;
+		Answer(() => Send("OnMasterClientSwitched", masterClientPlayer));
+		return true;
+	}
+
 	public static void Disconnect()
 	{
 		if (connectionState == ConnectionState.Disconnected) return;
+		if (offline)
+		{
+			offline = false;
+			room = null;
+			connectionState = ConnectionState.Disconnected;
+			Send("OnDisconnectedFromPhoton");
+			return;
+		}
 		bool wasInRoom = room != null;
 		if (wasInRoom) room.players.Remove(player);
 		room = null;

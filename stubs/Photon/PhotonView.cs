@@ -6,6 +6,10 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
+/// <summary>Marks a method that an RPC may call.</summary>
+[System.AttributeUsage(System.AttributeTargets.Method)]
+public sealed class PunRPC : System.Attribute { }
+
 public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
 
 public class PhotonView : UnityEngine.MonoBehaviour

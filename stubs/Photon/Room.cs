@@ -43,7 +43,7 @@ public class PhotonPlayer
 {
 	public string NickName { get; set; } = "";
 	public Hashtable CustomProperties { get; } = new Hashtable();
-	public bool IsMasterClient { get { return PhotonNetwork.room != null && PhotonNetwork.room.master == this; } }
+	public bool IsMasterClient { get { return PhotonNetwork.masterClient == this; } }
 
 	public void SetCustomProperties(Hashtable propertiesToSet) { CustomProperties.Merge(propertiesToSet); }
 }

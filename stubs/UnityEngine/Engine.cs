@@ -313,7 +313,7 @@ namespace UnityEngine
             {
                 var cc = (Component)c.Clone();
                 cc.go = dst; cc.destroyed = false;
-                if (cc is Transform t) { t.children.Clear(); t.ClearParent(); }
+                if (cc is Transform t) { t.children = new List<Transform>(); t.ClearParent(); }
                 if (cc is MonoBehaviour mb) { mb.awoken = false; mb.started = false; }
                 dst.components.Add(cc);
                 map[c] = cc;

@@ -237,7 +237,7 @@ namespace UnityEngine
     public class Transform : Component, IEnumerable
     {
         Transform parentT;
-        internal readonly List<Transform> children = new List<Transform>();
+        internal List<Transform> children = new List<Transform>();
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
