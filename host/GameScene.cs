@@ -23,25 +23,6 @@ namespace Host
             RegisterMaps();
             RegisterTutorialPanel();
 
-            // the game's own logic, its Photon messages and the offline seats (SettingWindow: the scene's volume)
-            GameObject main = Obj("GameMain");
-            main.AddComponent<PhotonView>();
-            GameMainScrip game = main.AddComponent<GameMainScrip>();
-            main.AddComponent<SettingWindow>();
-            main.AddComponent<MyPUN>();
-            main.AddComponent<OfflineModule>();
-            main.AddComponent<InGamePacking>();
-            main.AddComponent<InGameAI>();
-            main.AddComponent<InGameLog>();
-            main.AddComponent<InGameLuckyDraw>();
-            main.AddComponent<InGameMaterial>();
-            main.AddComponent<UpdatingQuest>();
-            game.objectGroup = Obj("ObjectGroup").transform;
-            game.turnArrowObj = new GameObject[4];
-            for (int i = 0; i < 4; i++) { game.turnArrowObj[i] = Obj("TurnArrow" + i, game.objectGroup); game.turnArrowObj[i].SetActive(false); }
-            game.targetArrowObj = Obj("TargetArrow", game.objectGroup);
-            game.targetArrowObj.SetActive(false);
-
             Camera cam = Obj("Main Camera").AddComponent<Camera>();
             cam.gameObject.tag = "MainCamera";
             cam.gameObject.AddComponent<MyCamcontrol>();
@@ -82,6 +63,25 @@ namespace Host
             var localizer = Obj("Localizer", canvas).AddComponent<InGameLocalizer>();
             localizer.allText = new Text[22];
             for (int i = 0; i < localizer.allText.Length; i++) localizer.allText[i] = Label("LocalText" + i, localizer.transform);
+
+            // the game's own logic, its Photon messages and the offline seats (SettingWindow: the scene's volume);
+            // after the canvas, as InGameAutoPlay and InGameSkillUI take their singleton in Start
+            GameObject main = Obj("GameMain");
+            main.AddComponent<PhotonView>();
+            GameMainScrip game = main.AddComponent<GameMainScrip>();
+            main.AddComponent<SettingWindow>();
+            main.AddComponent<MyPUN>();
+            main.AddComponent<OfflineModule>();
+            main.AddComponent<InGamePacking>();
+            main.AddComponent<InGameAI>();
+            main.AddComponent<InGameLog>();
+            main.AddComponent<InGameLuckyDraw>();
+            main.AddComponent<InGameMaterial>();
+            game.objectGroup = Obj("ObjectGroup").transform;
+            game.turnArrowObj = new GameObject[4];
+            for (int i = 0; i < 4; i++) { game.turnArrowObj[i] = Obj("TurnArrow" + i, game.objectGroup); game.turnArrowObj[i].SetActive(false); }
+            game.targetArrowObj = Obj("TargetArrow", game.objectGroup);
+            game.targetArrowObj.SetActive(false);
         }
 
         /// <summary>Game/Tutorial/TutorialPanel: the tutorial's pages (message, card menu, chest) with InGameTutorial.</summary>

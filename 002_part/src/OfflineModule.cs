@@ -13,13 +13,16 @@ public class OfflineModule : MonoBehaviour {
 		myInstant = this;
 	}
 
-	//	Photon's offline mode, with no room (joining one would call GameMainScrip.OnJoinedRoom, which reloads the
-	//	scene): the local player is master. His seat is what RoomMatching would have put in his properties,
-	//	read here from his record on the server; GameMainScrip's own player set-up then reads it and fills
-	//	the other seats with InGameAI's bots.
+	//	The offline room (Photon's offline mode): entering it calls GameMainScrip.OnJoinedRoom, which loads the scene
+	//	again, so the mode read at the start is saved for the scene that takes the room. In the room, the player's
+	//	seat is what RoomMatching would have put in his properties, read here from his record on the server;
+	//	GameMainScrip's own player set-up then reads it and fills the other seats with InGameAI's bots.
 	public void SetPlayer(){
-		if(!PhotonNetwork.connected){
+		if(PhotonNetwork.room == null){
+			PlayerPrefs.SetInt("mainMode", (int)GameMainScrip.myInstant.thisGame.mainMode);
 			PhotonNetwork.offlineMode = true;
+			PhotonNetwork.CreateRoom("Offline");
+			return;
 		}
 		StartCoroutine(IESetPlayer());
 	}
