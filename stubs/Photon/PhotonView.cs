@@ -1,6 +1,6 @@
 // Stand-in for Photon PUN's PhotonView, PhotonTargets and Photon.MonoBehaviour. An RPC reaches the
-// components of the view's object, by name, for every target that includes the local player (the only
-// player in this process's rooms); a target of only the others reaches nobody.
+// components of the view's object, by name (only methods marked [PunRPC], as in PUN), for every target that
+// includes the local player (the only player in this process's rooms); a target of only the others reaches nobody.
 using System.Collections;
 using System.Linq;
 using System.Reflection;
@@ -33,7 +33,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 		foreach (UnityEngine.MonoBehaviour mb in GetComponents<UnityEngine.MonoBehaviour>())
 		{
 			MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-				.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == parameters.Length);
+				.FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == parameters.Length && x.IsDefined(typeof(PunRPC), true));
 			if (m == null) continue;
 			found = true;
 			object r = m.Invoke(mb, parameters);
