@@ -19,7 +19,7 @@ namespace Host
             { "splash", Splash },
             { "LoginScene", LoginScene },
             { "MainScene", MainScene },
-            // { "GameScene", GameScene.Build },   (in once the GameScene scripts compile)
+            { "GameScene", GameScene.Build },
             { "TestSpawn", () => new GameObject("TestSpawn").AddComponent<TestSpawn>() },
         };
 

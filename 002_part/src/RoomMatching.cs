@@ -126,6 +126,7 @@ public class RoomMatching : Photon.MonoBehaviour {
 		photonView.RPC("GetKickFromRoom", PhotonTargets.All, userID);
 	}
 
+	[PunRPC]
 	public void GetKickFromRoom(string userID) {
 		if(userID != InfoManager.instance.myPlayer.userID)
 			return;
