@@ -136,6 +136,7 @@ namespace Host
             info.shopManger = shop;
             shop.uiShop = Obj("UIShop", canvas).AddComponent<UIShop>();
             Arrays(shop.uiShop, 3);
+            ShopViews(ui, shop.uiShop);
 
             var setting = Obj("SettingWindow", canvas).AddComponent<SettingWindow>();
             info.settingWindow = setting;

@@ -95,12 +95,14 @@ namespace Host
         {
             string[] p = component.Split('#');
             int n = p.Length > 1 ? int.Parse(p[1]) : 0;
-            MonoBehaviour target = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(c => c.GetType().Name == p[0]).Skip(n).FirstOrDefault();
+            string[] at = p[0].Split('@');   // Type@Grid: among the entries of the active object named Grid
+            MonoBehaviour target = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(c => c.GetType().Name == at[0]
+                && (at.Length == 1 || (c.transform.parent != null && c.transform.parent.name == at[1]))).Skip(n).FirstOrDefault();
             if (target == null) { Console.WriteLine("[Host] no active component " + component); return null; }
             MethodInfo m = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                 .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
             if (m == null) { Console.WriteLine("[Host] " + p[0] + " has no public " + method + " taking " + args.Length + " arguments"); return null; }
-            object[] values = m.GetParameters().Select((q, i) => Convert.ChangeType(args[i], q.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            object[] values = m.GetParameters().Select((q, i) => args[i] == "null" && !q.ParameterType.IsValueType ? null : Convert.ChangeType(args[i], q.ParameterType, CultureInfo.InvariantCulture)).ToArray();
             try
             {
                 object r = m.Invoke(target, values);
