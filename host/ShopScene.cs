@@ -45,6 +45,7 @@ namespace Host
         static void ShopViews(UIInfo ui, UIShop s)
         {
             Transform canvas = ui.transform.parent;
+            Obj("Main Camera").AddComponent<Camera>().gameObject.tag = "MainCamera";   // the result windows' 3D layer is shown on it
             // shop of heroes, pets and dice; gold, gem and meat; items and cards
             ui.rootShop = Obj("Shop", canvas, false);
             s.rootHeroShop = Obj("HeroShop", ui.rootShop.transform);
@@ -102,6 +103,13 @@ namespace Host
             r.name = Part<Text>("RewardName", reward.transform);
             r.amount = Part<Text>("RewardAmount", reward.transform);
             s.prefItemInPurchasePromo = reward;
+            foreach (string id in new[] { "Deck0001", "Deck0002" })   // the deck models: the drawn card's face
+            {
+                Deck deck = Engine.Blank(id).GetComponent<Deck>();
+                deck.nameCard = Part<Text>("CardName", deck.transform);
+                deck.discriptionCard = Part<Text>("CardNote", deck.transform);
+                Resources.registered[id] = deck.gameObject;
+            }
 
             // the window of a hero, pet, dice or egg
             Transform w = (s.rootWindowSelectItem = Obj("ItemWindow", canvas, false)).transform;
