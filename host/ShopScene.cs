@@ -168,6 +168,12 @@ namespace Host
             s.root_WindowCubicItem = Obj("CubicWindow", canvas, false);
             s.gridWindowCubicItem = Grid("Materials", s.root_WindowCubicItem);
             s.cubicPriceText = Label("CubicPrice", s.root_WindowCubicItem.transform);
+            s.itemObjCubic = Obj("CubicSlot", s.root_WindowCubicItem.transform).AddComponent<ItemObject>();   // opens the list of materials to craft
+            s.itemObjCubic.craftCubic = ItemObject.CraftCubic.Build;
+            s.itemObjCubic.nameText = Label("CubicSlotName", s.itemObjCubic.transform);
+            s.root_WindowCubicCollect = Obj("MaterialPicker", s.root_WindowCubicItem.transform, false);
+            s.gridWindowCubicCollect = Grid("MaterialKinds", s.root_WindowCubicCollect);
+            s.itemCubicCollectPref = ItemPrefab("MaterialKind");
             var sell = Obj("MaterialSellWindow", canvas, false).AddComponent<WindowSell>();
             sell.textAmount = Label("SellAmount", sell.transform);
             sell.textPrice = Label("SellTotal", sell.transform);
