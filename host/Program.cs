@@ -74,12 +74,13 @@ namespace Host
                     Engine.Frame();
                     return true;
                 case "show": Show(); return true;
+                case "move": Input.mousePosition = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0); Engine.Frame(); return true;
                 case "screen":
                     Console.WriteLine("[Screen] orientation " + Screen.orientation + ", landscape " + Screen.autorotateToLandscapeLeft + "/" + Screen.autorotateToLandscapeRight
                         + ", portrait " + Screen.autorotateToPortrait + "/" + Screen.autorotateToPortraitUpsideDown + ", frame rate " + Application.targetFrameRate + ", sleep timeout " + Screen.sleepTimeout);
                     return true;
             }
-            Console.WriteLine("[Host] commands: call <Component>[#n] <Method> [args], click [x y], button <object>, type <object> <text>, wait <seconds>, frames <n>, show, screen, quit");
+            Console.WriteLine("[Host] commands: call <Component>[#n] <Method> [args], click [x y], move x y, button <object>, type <object> <text>, wait <seconds>, frames <n>, show, screen, quit");
             return true;
         }
 
@@ -126,7 +127,8 @@ namespace Host
             Image image = t.GetComponents<Image>().FirstOrDefault();
             string comps = string.Join(",", t.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name));
             Console.WriteLine(new string(' ', depth * 2) + t.name + (comps.Length > 0 ? " [" + comps + "]" : "") + (text != null ? " \"" + text.text + "\"" : "")
-                + (image != null ? " alpha " + image.color.a.ToString("0.00", CultureInfo.InvariantCulture) : ""));
+                + (image != null ? " alpha " + image.color.a.ToString("0.00", CultureInfo.InvariantCulture) : "")
+                + (t.localEulerAngles != Vector3.zero ? " rotation " + t.localEulerAngles : ""));
             foreach (Transform c in t) Print(c, depth + 1);
         }
     }

@@ -183,6 +183,14 @@ namespace Host
             foreach (GameObject g in new[] { s.rootTresureShop, s.rootDeckShop, s.rootWindowCollectionItem, s.rootWindowCollectionCard, s.rootWindowCollectionPet })
             { g.AddComponent<UITweener>(); g.AddComponent<UITweener>(); }
 
+            // the hero and pet models of the main menu, which a drag on ViewHero turns
+            ui.pointDisplayHero = Obj("HeroDisplay", canvas).transform;
+            ui.pointDisplayPet = Obj("PetDisplay", canvas).transform;
+            ui.viewHeroPet = Obj("ViewHero", canvas).AddComponent<ViewHero>();
+            ui.viewHeroPet.buttonHero = Obj("ButtonHero", ui.viewHeroPet.transform).AddComponent<Button>();
+            ui.viewHeroPet.buttonPet = Obj("ButtonPet", ui.viewHeroPet.transform).AddComponent<Button>();
+            ui.viewHeroPet.buttonDice = Obj("ButtonDice", ui.viewHeroPet.transform).AddComponent<Button>();
+
             // the views' arrays as long as the code reads them
             s.rankClass = Blanks(4, "RankClass"); s.starRank = Blanks(4, "StarRank"); s.rankGroupDisplay = Blanks(4, "RankGroup");
             s.bgRankItem = Blanks(4, "BgRank"); s.rankBGUpgradeItem = Blanks(4, "RankBg");
