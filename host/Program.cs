@@ -19,6 +19,8 @@ namespace Host
         {
             string step = Environment.GetEnvironmentVariable("UNITY_FRAME_STEP");
             Time.step = step != null ? float.Parse(step, CultureInfo.InvariantCulture) : 1f / 30f;
+            string seed = Environment.GetEnvironmentVariable("UNITY_RANDOM_SEED");
+            if (seed != null) UnityEngine.Random.seed = int.Parse(seed);
             if (PhotonNetwork.connected) { PhotonNetwork.Disconnect(); Engine.Frame(); }
             Engine.Reset();
             Engine.BuildScenes = Scenes.Order;
@@ -79,13 +81,16 @@ namespace Host
                         + ", portrait " + Screen.autorotateToPortrait + "/" + Screen.autorotateToPortraitUpsideDown + ", frame rate " + Application.targetFrameRate + ", sleep timeout " + Screen.sleepTimeout);
                     return true;
             }
-            Console.WriteLine("[Host] commands: call <Component>[#n] <Method> [args], click [x y], button <object>, type <object> <text>, wait <seconds>, frames <n>, show, screen, quit");
+            Console.WriteLine("[Host] commands: call <Component>[#n] <Method> [args], click [x y], button <object>[#n], type <object> <text>, wait <seconds>, frames <n>, show, screen, quit");
             return true;
         }
 
+        /// <summary>The active component on the object of that name (name#n: the n-th such object).</summary>
         static T Find<T>(string objectName) where T : Component
         {
-            T found = UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == objectName);
+            int h = objectName.LastIndexOf('#'), n = 0;
+            if (h > 0 && int.TryParse(objectName.Substring(h + 1), out n)) objectName = objectName.Substring(0, h);
+            T found = UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.name == objectName).Skip(n).FirstOrDefault();
             if (found == null) Console.WriteLine("[Host] no active " + typeof(T).Name + " on an object named " + objectName);
             return found;
         }
