@@ -44,25 +44,19 @@ namespace Host
             ui.popupObj.SetActive(false);
 
             Obj("DiceControlGauge", canvas).AddComponent<DiceControlGauge>();
-            Obj("ActiveCard", canvas).AddComponent<InGameActiveCard>();
-            Obj("AutoPlay", canvas).AddComponent<InGameAutoPlay>();
             var chest = Obj("ChestDraw", canvas).AddComponent<InGameChestDraw>();
             chest.canvasCam = canvas.gameObject;
             var supply = Obj("SupplyDrop", canvas).AddComponent<InGameSupplyDrop>();
             supply.canvasCam = canvas.gameObject;
             Obj("FollowCharCanvas", canvas).AddComponent<InGameFollowCharCanvas>();
             Obj("NameTag", canvas).AddComponent<InGameNameTag>();
-            Obj("PlayerInfo", canvas).AddComponent<InGamePlayerInfo>();
-            var list = Obj("PlayerList", canvas).AddComponent<InGamePlayerList>();
-            list.colorList = new[] { new Color(0.9f, 0.2f, 0.2f), new Color(0.2f, 0.4f, 0.9f), new Color(0.2f, 0.8f, 0.3f), new Color(0.9f, 0.8f, 0.2f) };
             Obj("Result", canvas).AddComponent<InGameResult>();
-            Obj("SkillUI", canvas).AddComponent<InGameSkillUI>();
-            Obj("TimeManager", canvas).AddComponent<InGameTimeManager>();
 
             // the texts InGameLocalizer writes in the player's language
             var localizer = Obj("Localizer", canvas).AddComponent<InGameLocalizer>();
             localizer.allText = new Text[22];
-            for (int i = 0; i < localizer.allText.Length; i++) localizer.allText[i] = Label("LocalText" + i, localizer.transform);
+            GameScenePanels.Build(canvas, localizer);
+            for (int i = 0; i < localizer.allText.Length; i++) if (localizer.allText[i] == null) localizer.allText[i] = Label("LocalText" + i, localizer.transform);
 
             // the game's own logic, its Photon messages and the offline seats (SettingWindow: the scene's volume);
             // after the canvas, as InGameAutoPlay and InGameSkillUI take their singleton in Start

@@ -69,7 +69,12 @@ namespace Host
                     Engine.Frame();
                     return true;
                 case "call": Call(w[1], w[2], w.Skip(3).ToArray()); Engine.Frame(); return true;
-                case "button": Find<Button>(w[1])?.onClick.Invoke(); Engine.Frame(); return true;
+                case "button":
+                    Button button = Find<Button>(w[1]);
+                    if (button != null && (!button.interactable || !button.enabled)) Console.WriteLine("[Host] " + w[1] + " is not interactable");
+                    else button?.onClick.Invoke();
+                    Engine.Frame();
+                    return true;
                 case "type":
                     InputField field = Find<InputField>(w[1]);
                     if (field != null) { field.text = string.Join(" ", w.Skip(2)); field.onEndEdit.Invoke(field.text); }

@@ -1,6 +1,7 @@
 // Stand-in for MiniJSON's Json (also the base of the Facebook SDK's copies): System.Text.Json parses,
 // and the result is given back as MiniJSON's callers expect it: Dictionary<string, object>,
-// List<object>, string, long, double, bool or null. Text that is not JSON gives null.
+// List<object>, string, long, double, bool or null. Text that is not JSON gives null; as MiniJSON's parser, the
+// first value is read and what follows it is left ("{...}/0" gives the object).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
@@ -16,7 +17,8 @@ namespace MiniJSON
 			if (json == null) return null;
 			try
 			{
-				using (JsonDocument doc = JsonDocument.Parse(json)) return Value(doc.RootElement);
+				var reader = new Utf8JsonReader(System.Text.Encoding.UTF8.GetBytes(json));
+				using (JsonDocument doc = JsonDocument.ParseValue(ref reader)) return Value(doc.RootElement);
 			}
 			catch (JsonException) { return null; }
 		}
