@@ -55,7 +55,8 @@ namespace Host
             Obj("PlayerInfo", canvas).AddComponent<InGamePlayerInfo>();
             var list = Obj("PlayerList", canvas).AddComponent<InGamePlayerList>();
             list.colorList = new[] { new Color(0.9f, 0.2f, 0.2f), new Color(0.2f, 0.4f, 0.9f), new Color(0.2f, 0.8f, 0.3f), new Color(0.9f, 0.8f, 0.2f) };
-            Obj("Result", canvas).AddComponent<InGameResult>();
+            // the result's bonus icons: 0 never on auto play, 1 and 2 the bonus of heroes 0 and 1
+            Obj("Result", canvas).AddComponent<InGameResult>().skillSprite = new[] { new Sprite(), new Sprite(), new Sprite() };
             Obj("SkillUI", canvas).AddComponent<InGameSkillUI>();
             Obj("TimeManager", canvas).AddComponent<InGameTimeManager>();
 
