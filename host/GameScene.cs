@@ -50,7 +50,8 @@ namespace Host
             supply.canvasCam = canvas.gameObject;
             Obj("FollowCharCanvas", canvas).AddComponent<InGameFollowCharCanvas>();
             Obj("NameTag", canvas).AddComponent<InGameNameTag>();
-            Obj("Result", canvas).AddComponent<InGameResult>();
+            // the result's bonus icons: 0 never on auto play, 1 and 2 the bonus of heroes 0 and 1
+            Obj("Result", canvas).AddComponent<InGameResult>().skillSprite = new[] { new Sprite(), new Sprite(), new Sprite() };
 
             // the texts InGameLocalizer writes in the player's language
             var localizer = Obj("Localizer", canvas).AddComponent<InGameLocalizer>();
