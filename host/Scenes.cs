@@ -21,6 +21,7 @@ namespace Host
             { "MainScene", MainScene },
             { "GameScene", GameScene.Build },
             { "TestSpawn", () => new GameObject("TestSpawn").AddComponent<TestSpawn>() },
+            { "SettingHeroData", SettingHeroTool },
         };
 
         public static void Build(string name)
@@ -162,6 +163,27 @@ namespace Host
             patchTool.buttonSendData.SetActive(false);
             patchTool.textTypeAction = Label("TextTypeAction", patchTool.transform);
             patchTool.textDebug = Label("TextDebug", patchTool.transform);
+        }
+
+        /// <summary>The developer's hero-data tool: edits the server's hero catalog that Data loads; the cache is
+        /// off (isClearData) so that its refresh sees the edit.</summary>
+        static void SettingHeroTool()
+        {
+            Services();
+            GameObject.Find("ControlDevelop").GetComponent<ControlDevelop>().isClearData = true;
+            if (Data.Instance == null) Obj("Data").AddComponent<Data>();
+            var tool = Obj("SettingHeroData").AddComponent<SettingHeroData>();
+            tool.url = ServerUrl + "SettingHeroData.php";
+            tool.rootUI = tool.gameObject;
+            tool.input_SelectHeroID = Obj("SelectHeroID", Obj("HeroList", tool.transform, false).transform).AddComponent<Dropdown>();
+            tool.input_Rank = Obj("Rank", Obj("RankRow", tool.transform).transform).AddComponent<Dropdown>();
+            tool.input_Rank.AddOptions(new List<string> { "C", "R", "E", "U" });
+            foreach (var f in typeof(SettingHeroData).GetFields())
+                if (f.FieldType == typeof(InputField)) f.SetValue(tool, Field("Input" + f.Name.Substring(6).Replace("_", ""), Obj(f.Name.Substring(6), tool.transform).transform));
+            tool.buttonSendData = Btn("ButtonSendData", tool.transform, tool.ButtonSendData).gameObject;
+            tool.buttonConfirmHeroID = Btn("ButtonConfirmHeroID", tool.transform, tool.ButtonConfirmHeroData).gameObject;
+            tool.textTypeAction = Label("TextTypeAction", tool.transform);
+            tool.textDebug = Label("TextDebug", tool.transform);
         }
     }
 }

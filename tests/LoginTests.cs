@@ -136,6 +136,24 @@ public class LoginTests
         Assert.Equal("Create hero9 success", TextOf("TextDebug"));
     }
 
+    [Fact]
+    public void HeroToolCreatesUpdatesAndDeletesAHero()
+    {
+        Server.Start(Port);
+        PlayerPrefs.DeleteAll();
+        Host.Program.Boot("SettingHeroData");
+        Do("call SettingHeroData SettingHero", "wait 0.5", "call SettingHeroData ButtonUpdateHero", "call SettingHeroData ButtonCreateHero",
+            "type InputHeroID Hero0009", "type InputGoldPrice 500", "button ButtonSendData", "frames 2");
+        Assert.Equal("Create Hero0009 success", TextOf("TextDebug"));
+        Do("wait 0.5", "call SettingHeroData ButtonUpdateHero", "call Dropdown set_value 4", "button ButtonConfirmHeroID", "type InputGoldPrice 800", "button ButtonSendData", "wait 0.5");
+        Assert.Equal("Update Hero0009 success", TextOf("TextDebug"));
+        Assert.Equal("800", Data.Instance.GetHeroData("Hero0009").goldPrice);
+        Do("call SettingHeroData ButtonDeleteHero", "button ButtonSendData", "frames 2");
+        Assert.Equal("Delete Hero0009 success", TextOf("TextDebug"));
+        Do("wait 0.5");
+        Assert.Null(Data.Instance.GetHeroData("Hero0009"));
+    }
+
     static Result Call(string name, bool useCache)
     {
         Result got = null;

@@ -61,7 +61,7 @@ namespace GameServer
                         return "Success:" + p.UserID;
                     }
 
-                case "GetDataShop": return Shop(me, F("typeshop"));
+                case "GetDataShop": return Shop(me ?? new Player(), F("typeshop"));   // no id (the hero tool): nothing owned
                 case "GetDataPlayer": return PlayerData(me);
                 case "GetDataInventory":
                     {
