@@ -86,6 +86,7 @@ public class OnlineMatchTests
         Do("button " + hand.First(c => c.skillID == 1).name, "button ButtonUseCard", "wait 3");
         Assert.Equal(ActiveCardClass.CardLocation.discard, Me.cardList.First(c => c.cardIDInt == 1).location);
         Assert.Equal(1, InGameLog.log.GetUseCardCount(Me.index));
+        Assert.True(Until(MyRoll, 5f));
         Assert.Equal("x1", UnityEngine.Object.FindObjectsOfType<PlayerStatusPanel>().First(p => p.playerName.text == Me.name).cardNum.text);
         Leave();
     }
