@@ -19,6 +19,8 @@ namespace Host
         {
             string step = Environment.GetEnvironmentVariable("UNITY_FRAME_STEP");
             Time.step = step != null ? float.Parse(step, CultureInfo.InvariantCulture) : 1f / 30f;
+            string seed = Environment.GetEnvironmentVariable("UNITY_RANDOM_SEED");
+            if (seed != null) UnityEngine.Random.seed = int.Parse(seed);
             if (PhotonNetwork.connected) { PhotonNetwork.Disconnect(); Engine.Frame(); }
             Engine.Reset();
             Engine.BuildScenes = Scenes.Order;
@@ -67,7 +69,12 @@ namespace Host
                     Engine.Frame();
                     return true;
                 case "call": Call(w[1], w[2], w.Skip(3).ToArray()); Engine.Frame(); return true;
-                case "button": Find<Button>(w[1])?.onClick.Invoke(); Engine.Frame(); return true;
+                case "button":
+                    Button button = Find<Button>(w[1]);
+                    if (button != null && (!button.interactable || !button.enabled)) Console.WriteLine("[Host] " + w[1] + " is not interactable");
+                    else button?.onClick.Invoke();
+                    Engine.Frame();
+                    return true;
                 case "type":
                     InputField field = Find<InputField>(w[1]);
                     if (field != null) { field.text = string.Join(" ", w.Skip(2)); field.onEndEdit.Invoke(field.text); }
@@ -80,13 +87,16 @@ namespace Host
                         + ", portrait " + Screen.autorotateToPortrait + "/" + Screen.autorotateToPortraitUpsideDown + ", frame rate " + Application.targetFrameRate + ", sleep timeout " + Screen.sleepTimeout);
                     return true;
             }
-            Console.WriteLine("[Host] commands: call <Component>[#n] <Method> [args], click [x y], move x y, button <object>, type <object> <text>, wait <seconds>, frames <n>, show, screen, quit");
+            Console.WriteLine("[Host] commands: call <Component>[@Grid][#n] <Method> [args], click [x y], move x y, button <object>[#n], type <object> <text>, wait <seconds>, frames <n>, show, screen, quit");
             return true;
         }
 
+        /// <summary>The active component on the object of that name (name#n: the n-th such object).</summary>
         static T Find<T>(string objectName) where T : Component
         {
-            T found = UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == objectName);
+            int h = objectName.LastIndexOf('#'), n = 0;
+            if (h > 0 && int.TryParse(objectName.Substring(h + 1), out n)) objectName = objectName.Substring(0, h);
+            T found = UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.name == objectName).Skip(n).FirstOrDefault();
             if (found == null) Console.WriteLine("[Host] no active " + typeof(T).Name + " on an object named " + objectName);
             return found;
         }

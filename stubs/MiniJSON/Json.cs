@@ -1,7 +1,7 @@
 // Stand-in for MiniJSON's Json (also the base of the Facebook SDK's copies): System.Text.Json parses,
 // and the result is given back as MiniJSON's callers expect it: Dictionary<string, object>,
-// List<object>, string, long, double, bool or null. Text that is not JSON gives null; text after the
-// first value is left unread, as MiniJSON's parser stops there.
+// List<object>, string, long, double, bool or null. Text that is not JSON gives null; as MiniJSON's parser, the
+// first value is read and what follows it is left ("{...}/0" gives the object).
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
