@@ -13,11 +13,12 @@ namespace Host
     {
         static GameObject[] Blanks(int n, string name) { return Enumerable.Range(0, n).Select(i => Engine.Blank(name + i)).ToArray(); }
 
-        /// <summary>A prefab: a template outside the scene (art missing) holding the component the code reads.</summary>
+        /// <summary>A prefab: a template outside the scene (art missing) holding the component the code reads, its texts as children.</summary>
         static GameObject Prefab<T>(string name) where T : Component
         {
             GameObject g = Engine.Blank(name);
-            g.GetComponent<T>();
+            T c = g.GetComponent<T>();
+            foreach (var f in typeof(T).GetFields().Where(f => f.FieldType == typeof(Text))) f.SetValue(c, Label(f.Name, g.transform));
             return g;
         }
 

@@ -241,10 +241,11 @@ namespace GameServer
 
                 case "GetWorldRank":
                     {
+                        // a page of 20: DESC the ranks after startpositionrank, ASC those above it (nearest first)
                         var all = Players.Values.Where(p => p.PlayerName != "").OrderByDescending(p => p.Score).ToList();
-                        if (F("typesort") == "ASC") all.Reverse();
                         int start = Math.Max(0, N("startpositionrank"));
-                        var page = all.Skip(start).Take(20).Select((p, i) => PlayerJson(p, true) + "!" + (start + i + 1));
+                        var ranked = all.Select((p, i) => PlayerJson(p, true) + "!" + (i + 1));
+                        var page = (F("typesort") == "ASC" ? ranked.Take(Math.Max(0, start - 1)).Reverse() : ranked.Skip(start)).Take(20);
                         if (!page.Any()) return NR;
                         int mine = all.IndexOf(me);
                         return string.Join("|", page) + "#" + (mine < 0 ? "" : (mine + 1).ToString()) + "#0#";
@@ -314,6 +315,17 @@ namespace GameServer
                         me.PointSent[o.UserID] = Now + I(D["friendPointCooldown"]);
                         return "Success|" + Json(new Dictionary<string, object> { ["FriendUserID"] = o.UserID, ["TimeLast"] = Now, ["TimeFinish"] = me.PointSent[o.UserID] });
                     }
+                case "OpenGriftbox":
+                    {
+                        // a gift box costs friend points; one random prize a box, the first the opened box's
+                        int price = I(D["griftbox"]["price"]);
+                        if (me.FriendPoint < price) return "Fail:friendpoint";
+                        me.FriendPoint -= price;
+                        var prizes = List("griftbox.prizes").ToList();
+                        var drawn = Enumerable.Range(0, Math.Max(1, N("amountbox"))).Select(_ => prizes[Random.Shared.Next(prizes.Count)]).ToList();
+                        Give(me, S(drawn[0][0]), I(drawn[0][1]));
+                        return "Success|" + string.Join("|", drawn.Select(x => Json(new Dictionary<string, object> { ["ItemID"] = S(x[0]), ["Value"] = I(x[1]) })));
+                    }
                 case "InviteFriend": me.InviteAmount += N("amountinvite"); return "Success";
                 case "SetFBID": me.FacebookID = F("facebookid"); return "Success";
 
@@ -340,13 +352,14 @@ namespace GameServer
                     {
                         bool daily = call == "UpdateDailyLoginData";
                         var table = List(daily ? "dailyLogin" : "checkIn").ToList();
+                        if (daily && table.Count == 0) return "Close";   // no daily login event
                         string today = DateTime.UtcNow.ToString("yyyyMMdd");
                         int idx = -1; string rid = "", ramt = "";
                         if ((daily ? me.DailyDate : me.CheckDate) != today)
                         {
                             idx = (daily ? me.DailyDays : me.CheckDays) % table.Count;
                             rid = S(table[idx][1]); ramt = S(table[idx][2]);
-                            me.Mail.Add(new Owned { Slot = me.NewSlot(), ID = rid, Amount = int.Parse(ramt), Type = (daily ? "Daily login" : "Check-in") + " x" + ramt });
+                            me.Mail.Add(new Owned { Slot = me.NewSlot(), ID = rid, Amount = int.Parse(ramt), Type = daily ? "Daily login" : "Check-in" });
                             if (daily) { me.DailyDate = today; me.DailyDays++; } else { me.CheckDate = today; me.CheckDays++; }
                         }
                         int stamped = (daily ? me.DailyDays : me.CheckDays - 1) % table.Count + 1;
