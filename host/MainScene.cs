@@ -112,6 +112,7 @@ namespace Host
             ui.timeWorlRankReward = Label("WorldRankRewardTime", canvas);
             ui.griftboxFriendPoint = Label("GriftboxFriendPoint", canvas);
             ui.griftboxObjList = Enumerable.Range(0, 9).Select(i => Obj("Griftbox" + i, canvas).AddComponent<GriftboxObject>()).ToArray();
+            foreach (var box in ui.griftboxObjList) box.textValue = Label("Value", box.transform);
             ui.griftboxSprite = new Sprite[] { new Sprite() };
             ui.worldRankList = ui.worldRankList.Take(3).ToArray();
             ui.itemCodeInput = Obj("ItemCodeInput", canvas).AddComponent<InputField>();

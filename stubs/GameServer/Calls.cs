@@ -310,7 +310,7 @@ namespace GameServer
                 case "SendFriendPoint":
                     {
                         var o = Get(F("targetid"), false);
-                        if (o == null || (me.PointSent.TryGetValue(o.UserID, out var t) && t > Now)) return "Fail";
+                        if (o == null || !me.Friends.Contains(o.UserID) || (me.PointSent.TryGetValue(o.UserID, out var t) && t > Now)) return "Fail";
                         o.FriendPoint += I(D["friendPoint"]);
                         me.PointSent[o.UserID] = Now + I(D["friendPointCooldown"]);
                         return "Success|" + Json(new Dictionary<string, object> { ["FriendUserID"] = o.UserID, ["TimeLast"] = Now, ["TimeFinish"] = me.PointSent[o.UserID] });
