@@ -77,7 +77,8 @@ namespace Host
             ui.buttonPlay = Obj("ButtonPlay", main);
 
             Arrays(ui, 6);
-            ui.checkInGridItem = Enumerable.Range(0, 4).Select(i => Obj("CheckInGrid" + i, canvas, false).transform).ToArray();
+            ui.root_CheckInLogin = Obj("CheckInWindow", canvas, false);
+            ui.checkInGridItem = Enumerable.Range(0, 4).Select(i => Obj("CheckInGrid" + i, ui.root_CheckInLogin.transform, false).transform).ToArray();
 
             ui.rankObjectPrefab = Prefab<RankObject>("RankObject");
             ui.rankObjectFriendPrefab = Prefab<RankObject>("RankObjectFriend");
@@ -95,7 +96,8 @@ namespace Host
             ui.gridScrollRankWorld = Obj("WorldRank", canvas).transform;
             ui.gridScrollRankFriend = Obj("FriendRank", canvas).transform;
             ui.gridScrollInbox = Obj("Mailbox", canvas).transform;
-            ui.gridNoticeInbox = Obj("Notices", canvas).transform;
+            ui.rootWindowNotice = Obj("NoticeWindow", canvas, false);
+            ui.gridNoticeInbox = Obj("Notices", ui.rootWindowNotice.transform).transform;
             ui.gridScrollQuestDaily = Obj("QuestDaily", canvas).transform;
             ui.gridScrollQuestWeekly = Obj("QuestWeekly", canvas).transform;
             ui.gridScrollQuestAchievement = Obj("QuestAchievement", canvas).transform;
@@ -103,18 +105,24 @@ namespace Host
             ui.gridScrollRequestFriend = Obj("FriendRequest", canvas).transform;
             ui.gridRewardObject = Obj("InviteRewards", canvas).transform;
             ui.gridScrollInviteFriendInGame = Obj("InviteFriendInGame", canvas).transform;
-            ui.dailyGridItem = Obj("DailyLogin", canvas).transform;
-            ui.titleNoticeDescription = Label("NoticeTitle", canvas);
-            ui.textNoticeDescription = Label("NoticeText", canvas);
+            ui.root_DailyLogin = Obj("DailyLoginWindow", canvas, false);
+            ui.dailyGridItem = Obj("DailyLogin", ui.root_DailyLogin.transform).transform;
+            ui.titleNoticeDescription = Label("NoticeTitle", ui.rootWindowNotice.transform);
+            ui.textNoticeDescription = Label("NoticeText", ui.rootWindowNotice.transform);
             ui.root_Boardcast = Obj("Boardcast", canvas, false);
             ui.boardcastText = Label("BoardcastText", ui.root_Boardcast.transform);
             ui.boardcastText.gameObject.AddComponent<TextBoardcast>();
-            ui.timeWorlRankReward = Label("WorldRankRewardTime", canvas);
+            ui.root_WindowWorldRankObject = Obj("WorldRankRewardWindow", canvas, false);
+            ui.timeWorlRankReward = Label("WorldRankRewardTime", ui.root_WindowWorldRankObject.transform);
+            ui.root_WindowProfile = Obj("ProfileWindow", canvas, false);
+            foreach (var f in typeof(UIInfo).GetFields().Where(f => f.Name.StartsWith("windowProfile_") && f.FieldType == typeof(Text)))
+                f.SetValue(ui, Label(f.Name.Substring(14), ui.root_WindowProfile.transform));
             ui.griftboxFriendPoint = Label("GriftboxFriendPoint", canvas);
             ui.griftboxObjList = Enumerable.Range(0, 9).Select(i => Obj("Griftbox" + i, canvas).AddComponent<GriftboxObject>()).ToArray();
             foreach (var box in ui.griftboxObjList) box.textValue = Label("Value", box.transform);
             ui.griftboxSprite = new Sprite[] { new Sprite() };
             ui.worldRankList = ui.worldRankList.Take(3).ToArray();
+            foreach (var r in ui.worldRankList) r.textAmount = Label("RewardAmount", ui.root_WindowWorldRankObject.transform);
             ui.itemCodeInput = Obj("ItemCodeInput", canvas).AddComponent<InputField>();
             ui.inputReferID = Obj("InputReferID", canvas).AddComponent<InputField>();
             ui.panel_InviteMultiplayer = Obj("RoomPanel", canvas, false);
