@@ -91,6 +91,12 @@ namespace Host
             ui.inviteMultiPlayPref = Prefab<InviteMultiplayerObject>("InviteMultiplayer");
             ui.itemDailyPref = Prefab<ItemDailyLogin>("ItemDaily");
             ui.itemCheckInPref = Prefab<ItemDailyLogin>("ItemCheckIn");
+            foreach (var day in new[] { ui.itemDailyPref, ui.itemCheckInPref })
+            {
+                GameObject stamp = Engine.Blank("Stamp");
+                stamp.transform.SetParent(day.transform, false);
+                day.GetComponent<ItemDailyLogin>().stampItem = stamp;
+            }
 
             // grids the lists fill
             ui.gridScrollRankWorld = Obj("WorldRank", canvas).transform;
