@@ -56,6 +56,7 @@ namespace Host
                 }).ToArray();
                 foreach (var s in quest.subProgressObj) { s.textName = Label("Name", s.root.transform); s.textAmount = Label("Amount", s.root.transform); }
                 quest.finishProgress = new QuestUpdateUI.SubProgressObject { root = Obj("Finish", quest.rootCompleteFade.transform, false) };
+                quest.finishProgress.root.AddComponent<Animator>();
                 quest.finishProgress.textName = Label("Name", quest.finishProgress.root.transform);
                 quest.finishProgress.textAmount = Label("Amount", quest.finishProgress.root.transform);
                 data.AddComponent<Data>();
