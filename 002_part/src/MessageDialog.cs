@@ -28,7 +28,7 @@ public class MessageDialog : MonoBehaviour {
 		}
 	}
 
-	public void ShowMessageDialog(string message, UnityAction callback = null, bool isShowOk = false, bool isShowCancel = false)
+	public void ShowMessageDialog(string message, UnityAction callback = null, bool isShowOk = true, bool isShowCancel = false)
 	{
 		Debug.Log("[MessageDialog] " + message);
 		messageText = message;
