@@ -140,6 +140,7 @@ namespace Host
             {
                 var island = Obj("Island000" + i, islands).AddComponent<IslandObject>();
                 island.id = "000" + i;
+                island.GetComponent<RectTransform>().anchoredPosition = new Vector2(200 * i, 0);   // each at its place on the map
                 island.btnCollect = Obj("ButtonCollect", island.transform, false);
                 island.lockIsland = Obj("Lock", island.transform, false);
                 island.textTimeIsland = Label("Time", island.transform);
