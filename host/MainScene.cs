@@ -132,6 +132,8 @@ namespace Host
             foreach (var r in ui.worldRankList) r.textAmount = Label("RewardAmount", ui.root_WindowWorldRankObject.transform);
             ui.itemCodeInput = Obj("ItemCodeInput", canvas).AddComponent<InputField>();
             ui.inputReferID = Obj("InputReferID", canvas).AddComponent<InputField>();
+            ui.inviteWindowTab_Name = Label("RoomInvite", canvas);
+            ui.friendNotiText = Label("FriendRequestCount", canvas);
             ui.panel_InviteMultiplayer = Obj("RoomPanel", canvas, false);
             ui.rootScrollMultiplayerList = Obj("RoomPlayers", ui.panel_InviteMultiplayer.transform);
 
