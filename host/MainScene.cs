@@ -13,11 +13,12 @@ namespace Host
     {
         static GameObject[] Blanks(int n, string name) { return Enumerable.Range(0, n).Select(i => Engine.Blank(name + i)).ToArray(); }
 
-        /// <summary>A prefab: a template outside the scene (art missing) holding the component the code reads.</summary>
+        /// <summary>A prefab: a template outside the scene (art missing) holding the component the code reads, its texts as children.</summary>
         static GameObject Prefab<T>(string name) where T : Component
         {
             GameObject g = Engine.Blank(name);
-            g.GetComponent<T>();
+            T c = g.GetComponent<T>();
+            foreach (var f in typeof(T).GetFields().Where(f => f.FieldType == typeof(Text))) f.SetValue(c, Label(f.Name, g.transform));
             return g;
         }
 
@@ -55,6 +56,7 @@ namespace Host
                 }).ToArray();
                 foreach (var s in quest.subProgressObj) { s.textName = Label("Name", s.root.transform); s.textAmount = Label("Amount", s.root.transform); }
                 quest.finishProgress = new QuestUpdateUI.SubProgressObject { root = Obj("Finish", quest.rootCompleteFade.transform, false) };
+                quest.finishProgress.root.AddComponent<Animator>();
                 quest.finishProgress.textName = Label("Name", quest.finishProgress.root.transform);
                 quest.finishProgress.textAmount = Label("Amount", quest.finishProgress.root.transform);
                 data.AddComponent<Data>();
@@ -76,7 +78,8 @@ namespace Host
             ui.buttonPlay = Obj("ButtonPlay", main);
 
             Arrays(ui, 6);
-            ui.checkInGridItem = Enumerable.Range(0, 4).Select(i => Obj("CheckInGrid" + i, canvas, false).transform).ToArray();
+            ui.root_CheckInLogin = Obj("CheckInWindow", canvas, false);
+            ui.checkInGridItem = Enumerable.Range(0, 4).Select(i => Obj("CheckInGrid" + i, ui.root_CheckInLogin.transform, false).transform).ToArray();
 
             ui.rankObjectPrefab = Prefab<RankObject>("RankObject");
             ui.rankObjectFriendPrefab = Prefab<RankObject>("RankObjectFriend");
@@ -89,12 +92,19 @@ namespace Host
             ui.inviteMultiPlayPref = Prefab<InviteMultiplayerObject>("InviteMultiplayer");
             ui.itemDailyPref = Prefab<ItemDailyLogin>("ItemDaily");
             ui.itemCheckInPref = Prefab<ItemDailyLogin>("ItemCheckIn");
+            foreach (var day in new[] { ui.itemDailyPref, ui.itemCheckInPref })
+            {
+                GameObject stamp = Engine.Blank("Stamp");
+                stamp.transform.SetParent(day.transform, false);
+                day.GetComponent<ItemDailyLogin>().stampItem = stamp;
+            }
 
             // grids the lists fill
             ui.gridScrollRankWorld = Obj("WorldRank", canvas).transform;
             ui.gridScrollRankFriend = Obj("FriendRank", canvas).transform;
             ui.gridScrollInbox = Obj("Mailbox", canvas).transform;
-            ui.gridNoticeInbox = Obj("Notices", canvas).transform;
+            ui.rootWindowNotice = Obj("NoticeWindow", canvas, false);
+            ui.gridNoticeInbox = Obj("Notices", ui.rootWindowNotice.transform).transform;
             ui.gridScrollQuestDaily = Obj("QuestDaily", canvas).transform;
             ui.gridScrollQuestWeekly = Obj("QuestWeekly", canvas).transform;
             ui.gridScrollQuestAchievement = Obj("QuestAchievement", canvas).transform;
@@ -102,19 +112,28 @@ namespace Host
             ui.gridScrollRequestFriend = Obj("FriendRequest", canvas).transform;
             ui.gridRewardObject = Obj("InviteRewards", canvas).transform;
             ui.gridScrollInviteFriendInGame = Obj("InviteFriendInGame", canvas).transform;
-            ui.dailyGridItem = Obj("DailyLogin", canvas).transform;
-            ui.titleNoticeDescription = Label("NoticeTitle", canvas);
-            ui.textNoticeDescription = Label("NoticeText", canvas);
+            ui.root_DailyLogin = Obj("DailyLoginWindow", canvas, false);
+            ui.dailyGridItem = Obj("DailyLogin", ui.root_DailyLogin.transform).transform;
+            ui.titleNoticeDescription = Label("NoticeTitle", ui.rootWindowNotice.transform);
+            ui.textNoticeDescription = Label("NoticeText", ui.rootWindowNotice.transform);
             ui.root_Boardcast = Obj("Boardcast", canvas, false);
             ui.boardcastText = Label("BoardcastText", ui.root_Boardcast.transform);
             ui.boardcastText.gameObject.AddComponent<TextBoardcast>();
-            ui.timeWorlRankReward = Label("WorldRankRewardTime", canvas);
+            ui.root_WindowWorldRankObject = Obj("WorldRankRewardWindow", canvas, false);
+            ui.timeWorlRankReward = Label("WorldRankRewardTime", ui.root_WindowWorldRankObject.transform);
+            ui.root_WindowProfile = Obj("ProfileWindow", canvas, false);
+            foreach (var f in typeof(UIInfo).GetFields().Where(f => f.Name.StartsWith("windowProfile_") && f.FieldType == typeof(Text)))
+                f.SetValue(ui, Label(f.Name.Substring(14), ui.root_WindowProfile.transform));
             ui.griftboxFriendPoint = Label("GriftboxFriendPoint", canvas);
             ui.griftboxObjList = Enumerable.Range(0, 9).Select(i => Obj("Griftbox" + i, canvas).AddComponent<GriftboxObject>()).ToArray();
+            foreach (var box in ui.griftboxObjList) box.textValue = Label("Value", box.transform);
             ui.griftboxSprite = new Sprite[] { new Sprite() };
             ui.worldRankList = ui.worldRankList.Take(3).ToArray();
+            foreach (var r in ui.worldRankList) r.textAmount = Label("RewardAmount", ui.root_WindowWorldRankObject.transform);
             ui.itemCodeInput = Obj("ItemCodeInput", canvas).AddComponent<InputField>();
             ui.inputReferID = Obj("InputReferID", canvas).AddComponent<InputField>();
+            ui.inviteWindowTab_Name = Label("RoomInvite", canvas);
+            ui.friendNotiText = Label("FriendRequestCount", canvas);
             ui.panel_InviteMultiplayer = Obj("RoomPanel", canvas, false);
             ui.rootScrollMultiplayerList = Obj("RoomPlayers", ui.panel_InviteMultiplayer.transform);
 
@@ -123,6 +142,7 @@ namespace Host
             {
                 var island = Obj("Island000" + i, islands).AddComponent<IslandObject>();
                 island.id = "000" + i;
+                island.GetComponent<RectTransform>().anchoredPosition = new Vector2(200 * i, 0);   // each at its place on the map
                 island.btnCollect = Obj("ButtonCollect", island.transform, false);
                 island.lockIsland = Obj("Lock", island.transform, false);
                 island.textTimeIsland = Label("Time", island.transform);
