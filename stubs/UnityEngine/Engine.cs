@@ -209,22 +209,15 @@ namespace UnityEngine
             timers.Add(new Timer { at = Time.time + t, action = a, owner = owner, name = name });
         }
         internal static void CancelLater(MonoBehaviour owner, string name) { timers.RemoveAll(l => l.owner == (object)owner && (name == null || l.name == name)); }
-        internal static bool IsLater(MonoBehaviour owner, string name) { return timers.Any(l => l.owner == (object)owner && (name == null || l.name == name)); }
 
         // ---- coroutines
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, root = routine, method = MethodName(routine) };
+            var co = new Coroutine { owner = owner, root = routine };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
             return co;
-        }
-
-        static string MethodName(IEnumerator e)
-        {
-            string n = e.GetType().Name;
-            return n.StartsWith("<") && n.Contains(">") ? n.Substring(1, n.IndexOf('>') - 1) : n;
         }
 
         internal static void Stop(Func<Coroutine, bool> which)
@@ -244,7 +237,6 @@ namespace UnityEngine
                 case Coroutine c: return c.done;
                 case WWW www: return www.isDone;
                 case AsyncOperation op: return op.isDone;
-                case IEnumerator custom: return !custom.MoveNext();
             }
             return true;
         }
@@ -273,7 +265,7 @@ namespace UnityEngine
                     continue;
                 }
                 object cur = e.Current;
-                if (cur is IEnumerator inner && !(cur is CustomYieldInstruction)) { co.stack.Push(inner); continue; }
+                if (cur is IEnumerator inner) { co.stack.Push(inner); continue; }
                 co.waitingOn = cur;
                 if (cur is WaitForSeconds s) co.resumeAt = Time.time + s.seconds;
                 if (cur is Coroutine c && c.done) continue;
@@ -382,7 +374,7 @@ namespace UnityEngine
             for (Type t = c.GetType(); t != stop && t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                    if (f.IsNotSerialized || f.IsInitOnly || !f.IsPublic) continue;
                     if (f.GetCustomAttribute<HideInInspector>() != null) continue;
                     Type ft = f.FieldType;
                     object v = f.GetValue(c);

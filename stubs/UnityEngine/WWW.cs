@@ -10,29 +10,23 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-        public Dictionary<string, string> headers { get { return new Dictionary<string, string>(); } }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         static readonly List<Task> inFlight = new List<Task>();
         readonly Task task;
         byte[] body = new byte[0];
 
-        public string url { get; private set; }
         public string error { get; private set; }
         public bool isDone { get { return task.IsCompleted; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(body); } }
-        public byte[] bytes { get { return body; } }
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(body); return t; } }
 
         public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             task = Send(form == null ? new HttpRequestMessage(HttpMethod.Get, url)
                 : new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form.fields) });
             lock (inFlight) inFlight.Add(task);
@@ -56,8 +50,5 @@ namespace UnityEngine
             lock (inFlight) { all = inFlight.ToArray(); inFlight.Clear(); }
             Task.WaitAll(all, TimeSpan.FromSeconds(35));
         }
-
-        public void Dispose() { }
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
     }
 }
