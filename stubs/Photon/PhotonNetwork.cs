@@ -17,8 +17,6 @@ public static class PhotonNetwork
 
 	public static ConnectionState connectionState { get; private set; }
 	public static bool connected { get { return connectionState == ConnectionState.Connected; } }
-	/// <summary>On connecting, join the lobby (OnJoinedLobby) rather than stay on the master server (OnConnectedToMaster).</summary>
-	public static bool autoJoinLobby = true;
 	public static PhotonPlayer player { get; } = new PhotonPlayer();
 	public static Room room { get; private set; }
 	/// <summary>The room's master client; in offline mode with no room the local player; else null.</summary>
@@ -52,7 +50,7 @@ public static class PhotonNetwork
 		Answer(() =>
 		{
 			connectionState = ConnectionState.Connected;
-			Send(autoJoinLobby ? "OnJoinedLobby" : "OnConnectedToMaster");
+			Send("OnJoinedLobby");
 		});
 		return true;
 	}
@@ -84,19 +82,6 @@ public static class PhotonNetwork
 		Answer(() =>
 		{
 			if (!rooms.TryGetValue(roomName, out Room r) || !r.IsOpen) { Send("OnPhotonJoinRoomFailed", new object[] { 32758, "Game does not exist" }); return; }
-			Enter(r);
-			Send("OnJoinedRoom");
-		});
-		return true;
-	}
-
-	public static bool JoinRandomRoom()
-	{
-		if (!connected || room != null) { Debug.LogError("JoinRandomRoom failed: not connected, or already in a room."); return false; }
-		Answer(() =>
-		{
-			Room r = rooms.Values.FirstOrDefault(x => x.IsOpen && x.IsVisible);
-			if (r == null) { Send("OnPhotonRandomJoinFailed", new object[] { 32760, "No match found" }); return; }
 			Enter(r);
 			Send("OnJoinedRoom");
 		});

@@ -21,11 +21,6 @@ public class PhotonView : UnityEngine.MonoBehaviour
 		if (local) Execute(methodName, parameters);
 	}
 
-	public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)
-	{
-		if (targetPlayer == PhotonNetwork.player) Execute(methodName, parameters);
-	}
-
 	void Execute(string methodName, object[] parameters)
 	{
 		parameters = parameters ?? new object[0];

@@ -15,9 +15,7 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        internal byte[] data;
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public bool LoadImage(byte[] bytes) { data = bytes; return bytes != null && bytes.Length > 0; }
     }
 
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, ARGBHalf = 2, Default = 7 }

@@ -22,7 +22,7 @@ namespace UnityEngine
         public string error { get; private set; }
         public bool isDone { get { return task.IsCompleted; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(body); } }
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(body); return t; } }
+        public Texture2D texture { get { return new Texture2D(2, 2); } }
 
         public WWW(string url) : this(url, (WWWForm)null) { }
         public WWW(string url, WWWForm form)
