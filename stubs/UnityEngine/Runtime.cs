@@ -101,7 +101,7 @@ namespace UnityEngine
     {
         static readonly HashSet<int> down = new HashSet<int>();
         public static Vector3 mousePosition { get; set; }
-        /// <summary>A click at the given screen point: GetMouseButtonDown/Up see it for the next frame.</summary>
+        /// <summary>A click at the given screen point: GetMouseButtonDown sees it for the next frame.</summary>
         public static void Click(int button, Vector3 position) { mousePosition = position; down.Add(button); }
         public static bool GetMouseButtonDown(int button) { return down.Contains(button); }
         internal static void EndFrame() { down.Clear(); }
