@@ -18,6 +18,14 @@ namespace Host
 
         static Text Label(string name, Transform parent) { return Obj(name, parent).AddComponent<Text>(); }
 
+        static GameObject Window(string name, Transform parent, string group = null)
+        {
+            GameObject w = Obj(name, parent);
+            w.AddComponent<CanvasGroup>();
+            if (group != null) { Obj(group, w.transform); w.SetActive(false); }
+            return w;
+        }
+
         public static void Build()
         {
             RegisterMaps();
@@ -42,21 +50,31 @@ namespace Host
             ui.popupObj = Obj("Popup", canvas);
             Label("PopupText", ui.popupObj.transform);
             ui.popupObj.SetActive(false);
+            // the card windows a player presses (the cards are made at run time: "button <card name>")
+            ui.whoPlayFirstPanel = Window("WhoPlayFirstPanel", canvas, "Group");
+            ui.luckyDrawPanel = Window("LuckyDrawPanel", canvas, "Group");
 
             Obj("DiceControlGauge", canvas).AddComponent<DiceControlGauge>();
             Obj("ActiveCard", canvas).AddComponent<InGameActiveCard>();
             Obj("AutoPlay", canvas).AddComponent<InGameAutoPlay>();
             var chest = Obj("ChestDraw", canvas).AddComponent<InGameChestDraw>();
             chest.canvasCam = canvas.gameObject;
+            chest.cardGroup = Window("ChestCards", chest.transform).transform;
             var supply = Obj("SupplyDrop", canvas).AddComponent<InGameSupplyDrop>();
             supply.canvasCam = canvas.gameObject;
+            supply.supplyGroup = Window("SupplyCards", supply.transform).transform;
             Obj("FollowCharCanvas", canvas).AddComponent<InGameFollowCharCanvas>();
             Obj("NameTag", canvas).AddComponent<InGameNameTag>();
             Obj("PlayerInfo", canvas).AddComponent<InGamePlayerInfo>();
             var list = Obj("PlayerList", canvas).AddComponent<InGamePlayerList>();
             list.colorList = new[] { new Color(0.9f, 0.2f, 0.2f), new Color(0.2f, 0.4f, 0.9f), new Color(0.2f, 0.8f, 0.3f), new Color(0.9f, 0.8f, 0.2f) };
             // the result's bonus icons: 0 never on auto play, 1 and 2 the bonus of heroes 0 and 1
-            Obj("Result", canvas).AddComponent<InGameResult>().skillSprite = new[] { new Sprite(), new Sprite(), new Sprite() };
+            var result = Obj("Result", canvas).AddComponent<InGameResult>();
+            result.skillSprite = new[] { new Sprite(), new Sprite(), new Sprite() };
+            result.resultGroup = Obj("ResultGroup", result.transform).transform;
+            result.continueBar = Obj("ContinueBar", result.transform);
+            result.continueBar.AddComponent<Button>().onClick.AddListener(ui.endGamePress);
+            result.continueBar.SetActive(false);
             Obj("SkillUI", canvas).AddComponent<InGameSkillUI>();
             Obj("TimeManager", canvas).AddComponent<InGameTimeManager>();
 
