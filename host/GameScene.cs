@@ -124,9 +124,9 @@ namespace Host
         {
             new Dictionary<int, Special>
             {
-                { 3, Ladder(10) }, { 6, Type(FieldClass.FieldType.luckyDraw) }, { 8, Type(FieldClass.FieldType.chest) },
-                { 12, Type(FieldClass.FieldType.jail) }, { 15, Ladder(22) }, { 18, Snake(5) }, { 20, Type(FieldClass.FieldType.bigChest) },
-                { 24, Type(FieldClass.FieldType.luckyDraw) }, { 27, Snake(16) }, { 29, Type(FieldClass.FieldType.chest) },
+                { 3, Ladder(9) }, { 6, Type(FieldClass.FieldType.luckyDraw) }, { 8, Type(FieldClass.FieldType.chest) },
+                { 10, Type(FieldClass.FieldType.jail) }, { 15, Ladder(22) }, { 18, Snake(5) }, { 20, Type(FieldClass.FieldType.luckyDraw) },
+                { 24, Type(FieldClass.FieldType.bigChest) }, { 27, Snake(16) }, { 29, Type(FieldClass.FieldType.chest) },
                 { 33, Type(FieldClass.FieldType.jail) }, { 36, Snake(26) },
             },
             new Dictionary<int, Special>
