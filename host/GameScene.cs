@@ -55,8 +55,6 @@ namespace Host
             ui.luckyDrawPanel = Window("LuckyDrawPanel", canvas, "Group");
 
             Obj("DiceControlGauge", canvas).AddComponent<DiceControlGauge>();
-            Obj("ActiveCard", canvas).AddComponent<InGameActiveCard>();
-            Obj("AutoPlay", canvas).AddComponent<InGameAutoPlay>();
             var chest = Obj("ChestDraw", canvas).AddComponent<InGameChestDraw>();
             chest.canvasCam = canvas.gameObject;
             chest.cardGroup = Window("ChestCards", chest.transform).transform;
@@ -65,9 +63,6 @@ namespace Host
             supply.supplyGroup = Window("SupplyCards", supply.transform).transform;
             Obj("FollowCharCanvas", canvas).AddComponent<InGameFollowCharCanvas>();
             Obj("NameTag", canvas).AddComponent<InGameNameTag>();
-            Obj("PlayerInfo", canvas).AddComponent<InGamePlayerInfo>();
-            var list = Obj("PlayerList", canvas).AddComponent<InGamePlayerList>();
-            list.colorList = new[] { new Color(0.9f, 0.2f, 0.2f), new Color(0.2f, 0.4f, 0.9f), new Color(0.2f, 0.8f, 0.3f), new Color(0.9f, 0.8f, 0.2f) };
             // the result's bonus icons: 0 never on auto play, 1 and 2 the bonus of heroes 0 and 1
             var result = Obj("Result", canvas).AddComponent<InGameResult>();
             result.skillSprite = new[] { new Sprite(), new Sprite(), new Sprite() };
@@ -75,13 +70,12 @@ namespace Host
             result.continueBar = Obj("ContinueBar", result.transform);
             result.continueBar.AddComponent<Button>().onClick.AddListener(ui.endGamePress);
             result.continueBar.SetActive(false);
-            Obj("SkillUI", canvas).AddComponent<InGameSkillUI>();
-            Obj("TimeManager", canvas).AddComponent<InGameTimeManager>();
 
             // the texts InGameLocalizer writes in the player's language
             var localizer = Obj("Localizer", canvas).AddComponent<InGameLocalizer>();
             localizer.allText = new Text[22];
-            for (int i = 0; i < localizer.allText.Length; i++) localizer.allText[i] = Label("LocalText" + i, localizer.transform);
+            GameScenePanels.Build(canvas, localizer);
+            for (int i = 0; i < localizer.allText.Length; i++) if (localizer.allText[i] == null) localizer.allText[i] = Label("LocalText" + i, localizer.transform);
 
             // the game's own logic, its Photon messages and the offline seats (SettingWindow: the scene's volume);
             // after the canvas, as InGameAutoPlay and InGameSkillUI take their singleton in Start

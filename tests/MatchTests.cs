@@ -34,6 +34,8 @@ public class MatchTests
         PlayerPrefs.SetString("UDID", "match-test");
         PlayerPrefs.SetString("Langague", "EN");
         PlayerPrefs.SetInt("mainMode", mainMode);
+        GlobalSettings.isOnline = false;
+        PhotonNetwork.player.CustomProperties.Clear();   // a new start: no player of an earlier room
         Host.Program.Boot("MainScene");
         Engine.Run(6f);
         UnityEngine.Random.seed = seed;
