@@ -18,6 +18,14 @@ namespace Host
 
         static Text Label(string name, Transform parent) { return Obj(name, parent).AddComponent<Text>(); }
 
+        static GameObject Window(string name, Transform parent, string group = null)
+        {
+            GameObject w = Obj(name, parent);
+            w.AddComponent<CanvasGroup>();
+            if (group != null) { Obj(group, w.transform); w.SetActive(false); }
+            return w;
+        }
+
         public static void Build()
         {
             RegisterMaps();
@@ -42,16 +50,26 @@ namespace Host
             ui.popupObj = Obj("Popup", canvas);
             Label("PopupText", ui.popupObj.transform);
             ui.popupObj.SetActive(false);
+            // the card windows a player presses (the cards are made at run time: "button <card name>")
+            ui.whoPlayFirstPanel = Window("WhoPlayFirstPanel", canvas, "Group");
+            ui.luckyDrawPanel = Window("LuckyDrawPanel", canvas, "Group");
 
             Obj("DiceControlGauge", canvas).AddComponent<DiceControlGauge>();
             var chest = Obj("ChestDraw", canvas).AddComponent<InGameChestDraw>();
             chest.canvasCam = canvas.gameObject;
+            chest.cardGroup = Window("ChestCards", chest.transform).transform;
             var supply = Obj("SupplyDrop", canvas).AddComponent<InGameSupplyDrop>();
             supply.canvasCam = canvas.gameObject;
+            supply.supplyGroup = Window("SupplyCards", supply.transform).transform;
             Obj("FollowCharCanvas", canvas).AddComponent<InGameFollowCharCanvas>();
             Obj("NameTag", canvas).AddComponent<InGameNameTag>();
             // the result's bonus icons: 0 never on auto play, 1 and 2 the bonus of heroes 0 and 1
-            Obj("Result", canvas).AddComponent<InGameResult>().skillSprite = new[] { new Sprite(), new Sprite(), new Sprite() };
+            var result = Obj("Result", canvas).AddComponent<InGameResult>();
+            result.skillSprite = new[] { new Sprite(), new Sprite(), new Sprite() };
+            result.resultGroup = Obj("ResultGroup", result.transform).transform;
+            result.continueBar = Obj("ContinueBar", result.transform);
+            result.continueBar.AddComponent<Button>().onClick.AddListener(ui.endGamePress);
+            result.continueBar.SetActive(false);
 
             // the texts InGameLocalizer writes in the player's language
             var localizer = Obj("Localizer", canvas).AddComponent<InGameLocalizer>();
@@ -100,9 +118,9 @@ namespace Host
         {
             new Dictionary<int, Special>
             {
-                { 3, Ladder(10) }, { 6, Type(FieldClass.FieldType.luckyDraw) }, { 8, Type(FieldClass.FieldType.chest) },
-                { 12, Type(FieldClass.FieldType.jail) }, { 15, Ladder(22) }, { 18, Snake(5) }, { 20, Type(FieldClass.FieldType.bigChest) },
-                { 24, Type(FieldClass.FieldType.luckyDraw) }, { 27, Snake(16) }, { 29, Type(FieldClass.FieldType.chest) },
+                { 3, Ladder(9) }, { 6, Type(FieldClass.FieldType.luckyDraw) }, { 8, Type(FieldClass.FieldType.chest) },
+                { 10, Type(FieldClass.FieldType.jail) }, { 15, Ladder(22) }, { 18, Snake(5) }, { 20, Type(FieldClass.FieldType.luckyDraw) },
+                { 24, Type(FieldClass.FieldType.bigChest) }, { 27, Snake(16) }, { 29, Type(FieldClass.FieldType.chest) },
                 { 33, Type(FieldClass.FieldType.jail) }, { 36, Snake(26) },
             },
             new Dictionary<int, Special>

@@ -87,7 +87,7 @@ namespace Host
 
             // the skill banner: the hero's head and the skill's name
             var skill = Obj("SkillUI", canvas).AddComponent<InGameSkillUI>();
-            skill.uiGroup = Obj("SkillBanner", skill.transform, false);
+            skill.uiGroup = Obj("SkillBanner", skill.transform);   // active at Start, which takes its Text; Update hides it after a skill
             skill.skillHead = Obj("SkillHead", skill.uiGroup.transform).AddComponent<Animator>();
             Obj("Frame", skill.skillHead.transform); Obj("Head", skill.skillHead.transform).AddComponent<Image>();
             skill.skillName = Obj("SkillName", skill.uiGroup.transform).AddComponent<Animator>();
