@@ -144,6 +144,16 @@ public class MatchTests
         Until(() => page.text.Contains("lucky card"));
         Assert.Equal(20, MyHero.onField);
         Assert.False(MyHero.onJail);
+        Do("call GameMainScrip hideTutorial", "wait 4", "button Game/UI/LuckyDraw/Card(Clone)");
+        Until(() => page.text.Contains("Roll again"));
+        Do("call GameMainScrip hideTutorial", "wait 4", "call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp");
+        Until(() => page.text.Contains("Barrier"));
+        Assert.Equal(25, MyHero.onField);
+        Do("call GameMainScrip hideTutorial");
+        Until(() => page.text.Contains("Stairs"));
+        Do("call GameMainScrip hideTutorial", "wait 1", "button ButtonCardMenu", "button Card0", "button ButtonUseCard");
+        Assert.Equal(ActiveCardClass.CardLocation.discard, Me.cardList[0].location);
+        Until(() => { Do("call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp"); return page.text.Contains("reached the Stairs"); });
         Assert.Empty(Engine.Errors);
     }
 

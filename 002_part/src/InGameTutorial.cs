@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 
-//	The tutorial's pages: 0 the message page, 1 the card menu page, 2 the chest page.
+//	The tutorial's pages: 0 the message page, 1 the card menu page (it shows the card menu, hidden in the tutorial), 2 the chest page.
 //	The page's button calls GameMainScrip.hideTutorial.
 public class InGameTutorial : MonoBehaviour {
 	public static InGameTutorial myInstant;
@@ -27,5 +27,8 @@ public class InGameTutorial : MonoBehaviour {
 		tutorialText.text = InGameLocalizer.myInstant.tutorialMessage(eventInt);
 		tutorialPageList[0].SetActive(true);
 		tutorialPageList[pageInt].SetActive(true);
+		if(pageInt == 1){
+			InGameActiveCard.myInstant.SetCardState(true);
+		}
 	}
 }
