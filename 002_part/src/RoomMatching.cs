@@ -71,14 +71,6 @@ public class RoomMatching : Photon.MonoBehaviour {
 		MessageDialog.instance.ShowMessageDialog(LanguageSystem.Instance.GetMessage("RoomNotFound"), null, true, false);
 	}
 
-	public void OnPhotonPlayerConnected(PhotonPlayer newPlayer) {
-		RefreshPlayerInRoom();
-	}
-
-	public void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer) {
-		RefreshPlayerInRoom();
-	}
-
 	// the friends who can be invited to the room
 	public void GetFriendInGame() {
 		CallWWWManager.DataOption dataOption = new CallWWWManager.DataOption();
