@@ -89,7 +89,7 @@ public class LoginTests
     }
 
     [Fact]
-    public void NewGuestNamesPicksHeroAndRegistersThenComesBackStraight()
+    public void NewGuestNamesPicksHeroAndRegistersPlaysTheTutorialThenComesBackStraight()
     {
         Boot();
         Do("button ButtonStart", "wait 2", "button ButtonGuest", "wait 0.5", "type InputPlayerName Bob admin", "button ButtonConfirmName");
@@ -102,6 +102,11 @@ public class LoginTests
         Player me = Store.Players[SystemInfo.deviceUniqueIdentifier];
         Assert.Equal("Bobby", me.PlayerName);
         Assert.Equal("Hero0001", me.HeroID);
+        Do("wait 6", "call InfoManager ButtonPlay", "wait 6");
+        Assert.Equal(MainGameClass.MainMode.tutorial, GameMainScrip.myInstant.thisGame.mainMode);
+        Assert.Equal(new[] { 1, 2 }, new[] { GameMainScrip.myInstant.thisGame.map, GameMainScrip.myInstant.thisGame.maxPlayer });
+        Assert.Contains("how to play", InGameTutorial.myInstant.tutorialText.text);
+        PhotonNetwork.offlineMode = false;
 
         Boot(keepPrefs: true, restartServer: false);
         Do("button ButtonStart", "wait 3");

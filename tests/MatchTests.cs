@@ -151,9 +151,24 @@ public class MatchTests
         Assert.Equal(25, MyHero.onField);
         Do("call GameMainScrip hideTutorial");
         Until(() => page.text.Contains("Stairs"));
-        Do("call GameMainScrip hideTutorial", "wait 1", "button ButtonCardMenu", "button Card0", "button ButtonUseCard");
+        Do("call InGameTutorial pressPage", "wait 1", "call InGameTutorial pressPage", "wait 1");
+        Assert.Contains("Use a magical card", page.text);
+        Do("call InGameTutorial pressPage");
         Assert.Equal(ActiveCardClass.CardLocation.discard, Me.cardList[0].location);
-        Until(() => { Do("call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp"); return page.text.Contains("reached the Stairs"); });
+        Until(() => page.text.Contains("reached the Stairs"));
+        Assert.Equal(37, MyHero.onField);
+        Do("call InGameTutorial pressPage");
+        Until(() => { Do("call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp"); return page.text.Contains("hole"); });
+        Assert.Equal(23, MyHero.onField);
+        Do("call InGameTutorial pressPage");
+        Until(() => { Do("call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp"); return page.text.Contains("Double"); });
+        Do("call InGameTutorial pressPage");
+        Until(() => { Do("call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp"); return page.text.Contains("Supply Box"); });
+        Assert.Equal(36, MyHero.onField);
+        Do("call InGameTutorial pressPage");
+        Until(() => { Do("call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp"); return G.gameStage == MainGameClass.GameStage.waitForSelectSupply; });
+        Assert.Equal(42, MyHero.onField);
+        Assert.Equal(260, G.nowEventGameInt);
         Assert.Empty(Engine.Errors);
     }
 

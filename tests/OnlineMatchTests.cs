@@ -134,7 +134,7 @@ public class OnlineMatchTests
     }
 
     [Fact]
-    public void LeavingTheMatchGoesBackToTheMenu()
+    public void LeavingTheMatchGoesBackToTheMenuWhosePlayIsOffline()
     {
         Start();
         Do("wait 1", "button ButtonLeave", "button ButtonLeaveYes");
@@ -142,7 +142,11 @@ public class OnlineMatchTests
         Engine.Run(2f);
         Assert.Equal("MainScene", Engine.ActiveScene);
         Assert.False(PhotonNetwork.connected);
-        GlobalSettings.isOnline = false;
+        Do("wait 6", "call InfoManager ButtonPlay", "wait 6");
+        Assert.True(PhotonNetwork.offlineMode);
+        Assert.Equal(3, Match.playerList.Count(p => p.playerStatus == PlayerClass.PlayerStatus.ai));
+        Assert.Equal("", Named<Text>("WaittingConnectText").text);
+        PhotonNetwork.offlineMode = false;
     }
 
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System.Collections;
 
 //	The tutorial's pages: 0 the message page, 1 the card menu page (it shows the card menu, hidden in the tutorial), 2 the chest page.
-//	The page's button calls GameMainScrip.hideTutorial.
+//	The page's button calls pressPage: on the pages where the player acts it does what the page says, else GameMainScrip.hideTutorial.
 public class InGameTutorial : MonoBehaviour {
 	public static InGameTutorial myInstant;
 	public GameObject[] tutorialPageList;
@@ -29,6 +29,27 @@ public class InGameTutorial : MonoBehaviour {
 		tutorialPageList[pageInt].SetActive(true);
 		if(pageInt == 1){
 			InGameActiveCard.myInstant.SetCardState(true);
+		}
+	}
+
+	public void pressPage(){
+		MainGameClass thisGame = GameMainScrip.myInstant.thisGame;
+		if(thisGame.nowEventGameInt == 140){			//	the card menu opens: use the magical card
+			thisGame.nowEventGameInt = 145;
+			InGameActiveCard.myInstant.ToggleCardMenu();
+			StartCoroutine(IEshowTutorial(145));
+		}else if(thisGame.nowEventGameInt == 145){		//	the card walks to the Stairs
+			thisGame.nowEventGameInt = 150;
+			InGameActiveCard.myInstant.SelectCard(0);
+			InGameActiveCard.myInstant.UseCard();
+		}else if(thisGame.nowEventGameInt == 320){		//	only 500 gold: open another
+			thisGame.nowEventGameInt = 330;
+			InGameChestDraw.myInstant.pressRedraw();
+		}else if(thisGame.nowEventGameInt == 330){		//	5 gems: take them
+			thisGame.nowEventGameInt = 340;
+			InGameChestDraw.myInstant.pressConfirmCard();
+		}else{
+			GameMainScrip.myInstant.hideTutorial();
 		}
 	}
 }

@@ -42,6 +42,8 @@ public class OfflineModule : MonoBehaviour {
 	void Callback_GetDataPlayer(Result result){
 		if(result.error != null){
 			Debug.Log(result.error);
+			PhotonNetwork.player.SetCustomProperties(new Hashtable(){ { "UserID", SaveDataOnDevice.GetUDID() } });
+			StopAllCoroutines();	//	no seat without the record: the connection wait times out with its message
 			return;
 		}
 		string[] data = result.text.Split('|');

@@ -22,6 +22,7 @@ public class RoomMatching : Photon.MonoBehaviour {
 
 	void Awake() {
 		instance = this;
+		GlobalSettings.isOnline = false;	// back in the menu out of a room: offline until a room is joined
 	}
 
 	public void ConnectToServer(bool reconnect) {
