@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using GameServer;
 using UnityEngine;
@@ -56,6 +57,18 @@ public class LoginTests
         Boot(keepPrefs: true);
         Assert.False(Shown("RootSelectNation"));
         Assert.Equal("TH", LanguageSystem.Instance.nationTypeSelect);
+    }
+
+    [Fact]
+    public void LanguageSwitchedInTheMenuSettingsLoadsThatLanguagesTexts()
+    {
+        Boot();
+        PlayerPrefs.SetString("UDID", "player-7");
+        Store.Get("player-7").PlayerName = "Lang";
+        Host.Program.Boot("MainScene");
+        Do("wait 10", "call SettingWindow ChangeLanguage 1", "wait 2");
+        Assert.Equal("LoginScene", Engine.ActiveScene);
+        Assert.Equal(Store.S(Store.D["lang"].AsArray().First(l => Store.S(l[1]) == "Start")[3]), TextOf("ButtonStart/Label"));
     }
 
     [Fact]

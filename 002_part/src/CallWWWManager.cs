@@ -38,7 +38,7 @@ public class CallWWWManager : MonoBehaviour {
 	public IEnumerator WaitCallWWW(string name, FunctionCallback callback, DataOption option = null, bool useCache = false, string cacheKey = "")
 	{
 		Result result = new Result();
-		string cacheName = "Cache_" + name + "_" + cacheKey;
+		string cacheName = "Cache_" + name + "_" + cacheKey + (option != null ? "_" + string.Join("_", option.fieldParam) : "");
 
 		if (useCache && IsCacheUpToDate() && PlayerPrefs.HasKey(cacheName))
 		{
