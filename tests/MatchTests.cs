@@ -92,6 +92,9 @@ public class MatchTests
 
     static int NormalFieldAfter(int from) { return FieldOf(FieldClass.FieldType.normal, from); }
 
+    /// <summary>The result's ranks, one a seat and an empty end, the player first.</summary>
+    static string[] MeFirst() { return Enumerable.Range(0, 4).Select(i => i == Me.index ? "1" : (i < Me.index ? i + 2 : i + 1).ToString()).Append("").ToArray(); }
+
     [Fact]
     public void OfflineMatchAgainstAiRunsToTheResultReportsToTheServerAndContinuesToTheMenu()
     {
@@ -260,7 +263,7 @@ public class MatchTests
 
         Player me = Store.Get("match-test");
         int win = me.Win, lose = me.Lose;
-        string[] ranks = Enumerable.Range(0, 4).Select(i => i == Me.index ? "1" : (i < Me.index ? i + 2 : i + 1).ToString()).Append("").ToArray();
+        string[] ranks = MeFirst();
         InGameResult.myInstant.CallResult(ranks);
         Engine.Run(1f);
         int winScore = PlayerPrefs.GetInt("S1"), winGold = PlayerPrefs.GetInt("Q3");
@@ -270,5 +273,21 @@ public class MatchTests
         Assert.True(winScore > PlayerPrefs.GetInt("S1"));
         Assert.True(winGold > PlayerPrefs.GetInt("Q3"));
         Assert.Equal(lose + 1, me.Lose);
+    }
+
+    [Fact]
+    public void MaterialsPickedUpOnTheBoardReachThePlayersCraftsWithTheResult()
+    {
+        MyTurn();
+        int field = Enumerable.Range(4, G.fieldList.Count - 5).First(i => Clear(i) && G.fieldList[i].trapOnList.Any(t => t.trapType == TrapClass.TrapType.material));
+        string craft = "Craft" + G.fieldList[field].trapOnList.First(t => t.trapType == TrapClass.TrapType.material).trapValue.ToString("D4");
+        Player me = Store.Get("match-test");
+        int had = me.Crafts.Where(c => c.ID == craft).Sum(c => c.Amount);
+        PutMeOn(field - 3);
+        Roll(1, 2);
+        Until(() => InGameMaterial.myInstant.GetMaterialString() != "", 10);
+        InGameResult.myInstant.CallResult(MeFirst());
+        Engine.Run(1f);
+        Assert.True(me.Crafts.Where(c => c.ID == craft).Sum(c => c.Amount) > had);
     }
 }

@@ -463,12 +463,9 @@ namespace GameServer
                             me.Cards.RemoveAll(c => c.Slot == u);
                             for (int i = 0; i < 2; i++) if (me.CardSlot[i] == u) me.CardSlot[i] = "";
                         }
-                        // materials: "<number>:<amount>,..." (the board's material ids are the craft ids' numbers)
+                        // materials: "<id>,<id>,...," one id a piece (the board's material ids are the craft ids' numbers)
                         foreach (var m in F("material").Split(',', StringSplitOptions.RemoveEmptyEntries))
-                        {
-                            var kv = m.Split(':');
-                            if (kv.Length == 2 && int.TryParse(kv[0], out int num) && int.TryParse(kv[1], out int a) && a > 0) AddCraft(me, "Craft" + num.ToString("D4"), a);
-                        }
+                            if (int.TryParse(m, out int num)) AddCraft(me, "Craft" + num.ToString("D4"), 1);
                         if (N("win") > 0) Progress(me, "Win", N("win"));
                         if (N("score") > 0) Progress(me, "Score", N("score"));
                         return "Success";
