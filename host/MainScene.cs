@@ -13,11 +13,11 @@ namespace Host
     {
         static GameObject[] Blanks(int n, string name) { return Enumerable.Range(0, n).Select(i => Engine.Blank(name + i)).ToArray(); }
 
-        /// <summary>A prefab: a template outside the scene (art missing) holding the component the code reads, its texts as children.</summary>
-        static GameObject Prefab<T>(string name) where T : Component
+        /// <summary>A prefab: a template outside the scene (art missing; or a scene object under parent) holding the component the code reads, its texts as children.</summary>
+        static GameObject Prefab<T>(string name, Transform parent = null) where T : Component
         {
-            GameObject g = Engine.Blank(name);
-            T c = g.GetComponent<T>();
+            GameObject g = parent != null ? Obj(name, parent) : Engine.Blank(name);
+            T c = g.GetComponent<T>() ?? g.AddComponent<T>();
             foreach (var f in typeof(T).GetFields().Where(f => f.FieldType == typeof(Text))) f.SetValue(c, Label(f.Name, g.transform));
             return g;
         }
@@ -76,6 +76,7 @@ namespace Host
             ui.textMeat = Label("Meat", main); ui.textCubic = Label("Cubic", main); ui.textFriendPt = Label("FriendPoint", main);
             ui.textTimeMeat = Label("TimeMeat", main);
             ui.buttonPlay = Obj("ButtonPlay", main);
+            ui.gradeLevel = Obj("Exp", main).AddComponent<Image>();
 
             Arrays(ui, 6);
             ui.root_CheckInLogin = Obj("CheckInWindow", canvas, false);
@@ -99,15 +100,21 @@ namespace Host
                 day.GetComponent<ItemDailyLogin>().stampItem = stamp;
             }
 
-            // grids the lists fill
-            ui.gridScrollRankWorld = Obj("WorldRank", canvas).transform;
-            ui.gridScrollRankFriend = Obj("FriendRank", canvas).transform;
+            // grids the lists fill (the rank and quest lists under the tab roots their tab buttons switch)
+            ui.rootWorldRank = Obj("WorldRankTab", canvas);
+            ui.rootFriendRank = Obj("FriendRankTab", canvas, false);
+            ui.gridScrollRankWorld = Obj("WorldRank", ui.rootWorldRank.transform).transform;
+            ui.gridScrollRankFriend = Obj("FriendRank", ui.rootFriendRank.transform).transform;
+            ui.myRankObject = Prefab<RankObject>("MyRank", canvas).GetComponent<RankObject>();
             ui.gridScrollInbox = Obj("Mailbox", canvas).transform;
             ui.rootWindowNotice = Obj("NoticeWindow", canvas, false);
             ui.gridNoticeInbox = Obj("Notices", ui.rootWindowNotice.transform).transform;
-            ui.gridScrollQuestDaily = Obj("QuestDaily", canvas).transform;
-            ui.gridScrollQuestWeekly = Obj("QuestWeekly", canvas).transform;
-            ui.gridScrollQuestAchievement = Obj("QuestAchievement", canvas).transform;
+            ui.rootDailyQuest = Obj("DailyQuestTab", canvas);
+            ui.rootWeeklyQuest = Obj("WeeklyQuestTab", canvas, false);
+            ui.rootAchievement = Obj("AchievementTab", canvas, false);
+            ui.gridScrollQuestDaily = Obj("QuestDaily", ui.rootDailyQuest.transform).transform;
+            ui.gridScrollQuestWeekly = Obj("QuestWeekly", ui.rootWeeklyQuest.transform).transform;
+            ui.gridScrollQuestAchievement = Obj("QuestAchievement", ui.rootAchievement.transform).transform;
             ui.gridScrollFriendGame = Obj("FriendGame", canvas).transform;
             ui.gridScrollRequestFriend = Obj("FriendRequest", canvas).transform;
             ui.gridRewardObject = Obj("InviteRewards", canvas).transform;

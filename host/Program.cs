@@ -138,6 +138,7 @@ namespace Host
             string comps = string.Join(",", t.GetComponents<Component>().Skip(1).Select(c => c.GetType().Name));
             Console.WriteLine(new string(' ', depth * 2) + t.name + (comps.Length > 0 ? " [" + comps + "]" : "") + (text != null ? " \"" + text.text + "\"" : "")
                 + (image != null ? " alpha " + image.color.a.ToString("0.00", CultureInfo.InvariantCulture) : "")
+                + (image != null && image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "")
                 + (t.localEulerAngles != Vector3.zero ? " rotation " + t.localEulerAngles : ""));
             foreach (Transform c in t) Print(c, depth + 1);
         }

@@ -167,6 +167,7 @@ public class MainMenuTests
     public void FriendPointsWaitTheCooldownAndTheGiftBoxSpendsThem()
     {
         Player me = Boot(p => Friends(p, Other("bob", "Bob")));
+        Do("call InfoManager ButtonFriendRank");
         RankObject bob = In<RankObject>("FriendRank").First(r => r.userID == "bob");
         bob.BtnSendFriendPoint();
         Engine.Run(2f);
