@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>The login scene's jobs with the server stand-in running in-process, then the web client's rules.</summary>
 public class LoginTests
 {
-    const int Port = 18090;
+    static readonly int Port = TestServer.Port;
 
     static LoginTests() { Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + Port + "/"); }
 
@@ -186,11 +186,12 @@ public class LoginTests
         Result unknown = Call("NoSuchCall", false);
         Assert.NotNull(unknown.error);
 
+        int emptyPort = TestServer.Free();
         var empty = new HttpListener();
-        empty.Prefixes.Add("http://127.0.0.1:" + (Port + 1) + "/");
+        empty.Prefixes.Add("http://127.0.0.1:" + emptyPort + "/");
         empty.Start();
         empty.BeginGetContext(a => empty.EndGetContext(a).Response.Close(), null);
-        ControlDevelop.instance.url = "http://127.0.0.1:" + (Port + 1) + "/";
+        ControlDevelop.instance.url = "http://127.0.0.1:" + emptyPort + "/";
         Result nothing = Call("GetMailList", false);
         empty.Close();
         Assert.Null(nothing.error);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json.Nodes;
-using Facebook.Unity;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,7 +11,7 @@ using Xunit;
 /// <summary>The main menu's jobs with the server stand-in running in-process, then the rules they rest on.</summary>
 public class MainMenuTests
 {
-    const int Port = 18095;
+    static readonly int Port = TestServer.Port;
 
     /// <summary>Fresh server with a registered player; MainScene started directly and loaded.</summary>
     static Player Boot(Action<Player> before = null)
@@ -182,13 +181,14 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void FriendWindowListsInviteRewardsAndTheFacebookInviteFindsNoAccount()
+    public void FriendWindowListsTheServersInviteRewardsAndTheFacebookInviteEndsItsLoading()
     {
-        Player me = Boot();
+        Boot(_ => Store.D["invite"] = JsonNode.Parse("[[\"Gold0002\", 2], [\"Gem0001\", 7]]"));
         Do("call InfoManager ButtonWindowFriend", "wait 1", "call InfoManager ButtonInvite", "wait 1");
-        Assert.Equal(3, In<RewardObject>("InviteRewards").Length);
-        Assert.False(FB.IsLoggedIn);
-        Assert.Equal(0, me.InviteAmount);
+        RewardObject[] rewards = In<RewardObject>("InviteRewards");
+        string inviter = LanguageSystem.Instance.GetMessage("Inviter");
+        Assert.Equal(new[] { inviter + " 2", inviter + " 7" }, rewards.Select(r => r.textAmountInv.text));
+        Assert.False(Info.uiInfo.loadingScreen.activeSelf);
     }
 
     [Fact]

@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>The board game (GameScene) offline against AI, from the main menu's Play, with the server in-process.</summary>
 public class MatchTests
 {
-    const int Port = 18097;
+    static readonly int Port = TestServer.Port;
     static GameMainScrip Game { get { return GameMainScrip.myInstant; } }
     static MainGameClass G { get { return Game.thisGame; } }
     static PlayerClass Me { get { return Game.iamPlayer; } }
@@ -252,11 +252,15 @@ public class MatchTests
     public void ResultRanksRewardTheWinnerMoreAndPackingRoundTrips()
     {
         MyTurn();
+        G.fieldList[5].trapOnList.Add(new TrapClass { trapType = TrapClass.TrapType.material, trapValue = 3 });
+        MyHero.nowStatusList.Add(new StatusClass { type = StatusClass.StatusType.slow, turnInt = 2 });
         string packed = InGamePacking.myInstant.packingThisGame(G);
         MainGameClass copy = InGamePacking.myInstant.unpackingThisGame(packed);
         Assert.Equal(packed, InGamePacking.myInstant.packingThisGame(copy));
         Assert.Equal(G.playerList.Select(p => p.characterList[0].onField), copy.playerList.Select(p => p.characterList[0].onField));
         Assert.Equal(G.fieldList.Select(f => f.fieldType), copy.fieldList.Select(f => f.fieldType));
+        Assert.Contains(copy.fieldList[5].trapOnList, t => t.trapType == TrapClass.TrapType.material && t.trapValue == 3);
+        Assert.Equal((StatusClass.StatusType.slow, 2), (copy.playerList[Me.index].characterList[0].nowStatusList.Last().type, copy.playerList[Me.index].characterList[0].nowStatusList.Last().turnInt));
 
         Player me = Store.Get("match-test");
         int win = me.Win, lose = me.Lose;

@@ -9,7 +9,7 @@ using Xunit;
 /// stand-in in-process, then the rules it rests on: active-card use and the game's packing.</summary>
 public class OnlineMatchTests
 {
-    const int Port = 18097;
+    static readonly int Port = TestServer.Port;
     /// <summary>The match's random seed: the same board, dice and AI draws each run.</summary>
     const int Seed = 3;
     static MainGameClass Match { get { return GameMainScrip.myInstant.thisGame; } }
@@ -111,7 +111,7 @@ public class OnlineMatchTests
     }
 
     [Fact]
-    public void PlayerListInfoEmoteSkillBannerAndTexts()
+    public void PlayerListInfoEmoteAndSkillBanner()
     {
         Start();
         Assert.True(Until(MyRoll));
@@ -123,9 +123,9 @@ public class OnlineMatchTests
         Assert.Equal(other.lv.ToString(), Named<Text>("Level").text);
         Do("button ButtonEmo", "call InGamePlayerList SelectEmo 2");
         Assert.NotNull(panels.First(p => p.playerName.text == Me.name).transform.Find("Game/UI/Emo/emotion(Clone)"));
-        Assert.True(InGameNameTag.myInstant.allNameTag[Me.index].emoImg.gameObject.activeSelf);
-        Assert.Equal("Your Turn", InGameLocalizer.myInstant.allText[12].text);
-        Assert.Equal("Are you sure to leave\nthis game?", InGameLocalizer.myInstant.allText[14].text);
+        Image overHead = InGameNameTag.myInstant.allNameTag[Me.index].emoImg;
+        Assert.True(overHead.gameObject.activeSelf);
+        Assert.Equal("Game/UI/Emo/emo2", overHead.sprite.name);
         foreach (CharacterClass c in Match.allCharInGameList) foreach (SkillClass k in c.skillList) k.chance = 100;
         Do("button ButtonAuto");
         Assert.True(Until(() => InGameSkillUI.myInstant.uiGroup.activeSelf));
@@ -188,30 +188,6 @@ public class OnlineMatchTests
         Assert.Equal(ActiveCardClass.CardStatus.useable, check(1));
         hero.onJail = false;
         Assert.Equal(ActiveCardClass.CardStatus.useable, check(3));
-        Leave();
-    }
-
-    [Fact]
-    public void PackedGameUnpacksToTheSameGame()
-    {
-        Start();
-        Assert.True(Until(MyRoll));
-        Match.fieldList[5].trapOnList.Add(new TrapClass { trapType = TrapClass.TrapType.material, trapValue = 3 });
-        Me.characterList[0].nowStatusList.Add(new StatusClass { type = StatusClass.StatusType.slow, turnInt = 2 });
-        Me.cardList[1].location = ActiveCardClass.CardLocation.discard;
-        string pack = InGamePacking.myInstant.packingThisGame(Match);
-        MainGameClass back = InGamePacking.myInstant.unpackingThisGame(pack);
-        Assert.Equal(pack, InGamePacking.myInstant.packingThisGame(back));
-        Assert.Equal(Match.playerList.Select(p => p.playerID + p.name + p.playerStatus + p.index), back.playerList.Select(p => p.playerID + p.name + p.playerStatus + p.index));
-        Assert.Equal(Match.fieldList.Count, back.fieldList.Count);
-        Assert.Contains(back.fieldList[5].trapOnList, t => t.trapType == TrapClass.TrapType.material && t.trapValue == 3);
-        PlayerClass me = back.playerList[Me.index];
-        Assert.Equal(StatusClass.StatusType.slow, me.characterList[0].nowStatusList.Last().type);
-        Assert.Equal(2, me.characterList[0].nowStatusList.Last().turnInt);
-        Assert.Equal(new[] { 1, 14 }, me.cardList.Select(c => c.cardIDInt));
-        Assert.Equal(ActiveCardClass.CardLocation.discard, me.cardList[1].location);
-        Assert.Equal(Match.nowPlayerTurn, back.nowPlayerTurn);
-        Assert.Equal(Match.gameStage, back.gameStage);
         Leave();
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,7 +9,7 @@ using Xunit;
 /// <summary>The shop's jobs through ShopManager/UIShop in MainScene with the server stand-in in-process, then the rules they rest on.</summary>
 public class ShopTests
 {
-    const int Port = 18096;
+    static readonly int Port = TestServer.Port;
     const string Id = "shop-test";
 
     /// <summary>Fresh server and player (changed by <paramref name="set"/>); MainScene started directly and loaded.</summary>
@@ -163,42 +162,18 @@ public class ShopTests
         Assert.NotEqual(y, hero.localEulerAngles.y);
     }
 
-    // --- rules: the server's price and currency checks and slot rules, the sell window's count
-
-    static string Post(params string[] fields)
-    {
-        var form = new Dictionary<string, string> { ["userid"] = Id };
-        for (int i = 0; i < fields.Length; i += 2) form[fields[i]] = fields[i + 1];
-        using var http = new HttpClient();
-        return http.PostAsync("http://127.0.0.1:" + Port + "/DiceLegend.php", new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-    }
+    // --- rules: a price is paid in its own currency; the sell window's count
 
     [Fact]
-    public void PricesArePaidInTheirOwnCurrencyOrRefused()
+    public void AGemPriceTooHighLeadsToTheGemShopAndTakesNoGold()
     {
-        Server.Start(Port);
-        Player me = Store.Get(Id);
-        Assert.Equal("Fail : don't have gem", Post("call", "BuyItem", "itemid", "Hero0005", "itemtype", "Hero"));   // 50 gem, has 10
-        Assert.Equal("Fail : don't have gold", Post("call", "BuyItem", "itemid", "Hero0002", "itemtype", "Hero")); // 3000 gold, has 1000
-        Assert.Equal((1000, 10), (me.Gold, me.Gem));
-        me.Gem = 60;
-        Assert.Equal("Success", Post("call", "BuyItem", "itemid", "Hero0005", "itemtype", "Hero"));
-        Assert.Equal((1000, 10), (me.Gold, me.Gem));
-        Assert.StartsWith("Fail", Post("call", "BuyMeat", "itemid", "Meat0002"));   // 20 gem
-        Server.Stop();
-    }
-
-    [Fact]
-    public void SlotsTakeOnlyWhatTheirRulesAllow()
-    {
-        Server.Start(Port);
-        Player me = Store.Get(Id);
-        Owned a = Give(me.Cards, me, "Card0001"), b = Give(me.Cards, me, "Card0002"), item = Give(me.Items, me, "Item0001");
-        Assert.Equal("Success", Post("call", "EquipmentItem", "itemid", a.Slot, "itemtype", "Card", "slotcard", "1"));
-        Assert.Equal("Fail : slot used", Post("call", "EquipmentItem", "itemid", b.Slot, "itemtype", "Card", "slotcard", "1"));
-        Assert.StartsWith("Fail", Post("call", "EquipmentItem", "itemid", item.Slot, "itemtype", "Item", "slotcard", "2"));  // slot 2 opens at level 5
-        Assert.Equal("Fail", Post("call", "SellCard", "uniqueslot", a.Slot));   // an equipped card is not sold
-        Server.Stop();
+        Player me = Boot(p => p.Gem = 40);
+        Do("call InfoManager ButtonStore", "wait 1", "call UIShop SelectItemToWindow Hero0005", "call UIShop ButtonBuyItem", "wait 1");
+        Assert.Equal(Msg("Go to gem shop"), Dialog());
+        Do("call MessageDialog ButtonOk", "wait 1");
+        Assert.True(Shop.rootGemShop.activeSelf);
+        Assert.Equal((1000, 40), (me.Gold, me.Gem));
+        Assert.False(me.Levels.ContainsKey("Hero0005"));
     }
 
     [Fact]

@@ -28,8 +28,7 @@ namespace GameServer
         // Starts answering on 127.0.0.1:port in the background (the tests call this in-process).
         public static void Start(int port = 8089)
         {
-            Stop();
-            Store.Load();
+            lock (gate) { Stop(); Store.Load(); Invites.Clear(); Assets.Clear(); }
             listener = new HttpListener();
             listener.Prefixes.Add($"http://127.0.0.1:{port}/");
             listener.Start();
@@ -39,9 +38,12 @@ namespace GameServer
 
         public static void Stop()
         {
-            if (listener == null) return;
-            try { listener.Close(); } catch { }
-            listener = null;
+            lock (gate)   // waits for the request being answered
+            {
+                if (listener == null) return;
+                try { listener.Close(); } catch { }
+                listener = null;
+            }
         }
 
         static void Loop(HttpListener l)
@@ -50,7 +52,11 @@ namespace GameServer
             {
                 HttpListenerContext ctx;
                 try { ctx = l.GetContext(); } catch { return; }
-                try { Serve(ctx); } catch (KeyNotFoundException e) { Reply(ctx, 404, e.Message); } catch (Exception e) { Console.WriteLine("[GameServer] " + e); Reply(ctx, 500, e.Message); }
+                lock (gate)
+                {
+                    if (!l.IsListening) return;   // stopped while this request waited: a new start does not answer it
+                    try { Serve(ctx); } catch (KeyNotFoundException e) { Reply(ctx, 404, e.Message); } catch (Exception e) { Console.WriteLine("[GameServer] " + e); Reply(ctx, 500, e.Message); }
+                }
             }
         }
 
@@ -67,8 +73,7 @@ namespace GameServer
             string page = ctx.Request.Url.AbsolutePath.Trim('/');
             string call = page == "DiceLegend.php" ? (f.TryGetValue("call", out var c) ? c : (f.ContainsKey("get") ? "handshake" : "")) : page;
             Console.WriteLine("[GameServer] " + call + " " + string.Join(" ", f.Where(x => x.Key != "call").Select(x => x.Key + "=" + x.Value)));
-            string text;
-            lock (gate) text = Answer(call, f);
+            string text = Answer(call, f);
             if (text == null) Reply(ctx, 404, "Unknown call: " + call);
             else Reply(ctx, 200, text);
         }
@@ -76,11 +81,15 @@ namespace GameServer
         static void Reply(HttpListenerContext ctx, int status, string text)
         {
             byte[] b = Encoding.UTF8.GetBytes(text);
-            ctx.Response.StatusCode = status;
-            ctx.Response.ContentType = "text/plain; charset=utf-8";
-            ctx.Response.ContentLength64 = b.Length;
-            ctx.Response.OutputStream.Write(b, 0, b.Length);
-            ctx.Response.Close();
+            try
+            {
+                ctx.Response.StatusCode = status;
+                ctx.Response.ContentType = "text/plain; charset=utf-8";
+                ctx.Response.ContentLength64 = b.Length;
+                ctx.Response.OutputStream.Write(b, 0, b.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception e) { Console.WriteLine("[GameServer] reply dropped, the client went away: " + e.Message); }
         }
     }
 }
