@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using GameServer;
 using UnityEngine;
@@ -9,7 +10,7 @@ using Xunit;
 /// <summary>The login scene's jobs with the server stand-in running in-process, then the web client's rules.</summary>
 public class LoginTests
 {
-    const int Port = 18090;
+    static readonly int Port = TestServer.Port;
 
     static LoginTests() { Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:" + Port + "/"); }
 
@@ -56,6 +57,18 @@ public class LoginTests
         Boot(keepPrefs: true);
         Assert.False(Shown("RootSelectNation"));
         Assert.Equal("TH", LanguageSystem.Instance.nationTypeSelect);
+    }
+
+    [Fact]
+    public void LanguageSwitchedInTheMenuSettingsLoadsThatLanguagesTexts()
+    {
+        Boot();
+        PlayerPrefs.SetString("UDID", "player-7");
+        Store.Get("player-7").PlayerName = "Lang";
+        Host.Program.Boot("MainScene");
+        Do("wait 10", "call SettingWindow ChangeLanguage 1", "wait 2");
+        Assert.Equal("LoginScene", Engine.ActiveScene);
+        Assert.Equal(Store.S(Store.D["lang"].AsArray().First(l => Store.S(l[1]) == "Start")[3]), TextOf("ButtonStart/Label"));
     }
 
     [Fact]
@@ -191,11 +204,12 @@ public class LoginTests
         Result unknown = Call("NoSuchCall", false);
         Assert.NotNull(unknown.error);
 
+        int emptyPort = TestServer.Free();
         var empty = new HttpListener();
-        empty.Prefixes.Add("http://127.0.0.1:" + (Port + 1) + "/");
+        empty.Prefixes.Add("http://127.0.0.1:" + emptyPort + "/");
         empty.Start();
         empty.BeginGetContext(a => empty.EndGetContext(a).Response.Close(), null);
-        ControlDevelop.instance.url = "http://127.0.0.1:" + (Port + 1) + "/";
+        ControlDevelop.instance.url = "http://127.0.0.1:" + emptyPort + "/";
         Result nothing = Call("GetMailList", false);
         empty.Close();
         Assert.Null(nothing.error);

@@ -9,7 +9,7 @@ using Xunit;
 /// <summary>The board game (GameScene) offline against AI, from the main menu's Play, with the server in-process.</summary>
 public class MatchTests
 {
-    const int Port = 18097;
+    static readonly int Port = TestServer.Port;
     static GameMainScrip Game { get { return GameMainScrip.myInstant; } }
     static MainGameClass G { get { return Game.thisGame; } }
     static PlayerClass Me { get { return Game.iamPlayer; } }
@@ -91,6 +91,9 @@ public class MatchTests
     }
 
     static int NormalFieldAfter(int from) { return FieldOf(FieldClass.FieldType.normal, from); }
+
+    /// <summary>The result's ranks, one a seat and an empty end, the player first.</summary>
+    static string[] MeFirst() { return Enumerable.Range(0, 4).Select(i => i == Me.index ? "1" : (i < Me.index ? i + 2 : i + 1).ToString()).Append("").ToArray(); }
 
     [Fact]
     public void OfflineMatchAgainstAiRunsToTheResultReportsToTheServerAndContinuesToTheMenu()
@@ -267,15 +270,19 @@ public class MatchTests
     public void ResultRanksRewardTheWinnerMoreAndPackingRoundTrips()
     {
         MyTurn();
+        G.fieldList[5].trapOnList.Add(new TrapClass { trapType = TrapClass.TrapType.material, trapValue = 3 });
+        MyHero.nowStatusList.Add(new StatusClass { type = StatusClass.StatusType.slow, turnInt = 2 });
         string packed = InGamePacking.myInstant.packingThisGame(G);
         MainGameClass copy = InGamePacking.myInstant.unpackingThisGame(packed);
         Assert.Equal(packed, InGamePacking.myInstant.packingThisGame(copy));
         Assert.Equal(G.playerList.Select(p => p.characterList[0].onField), copy.playerList.Select(p => p.characterList[0].onField));
         Assert.Equal(G.fieldList.Select(f => f.fieldType), copy.fieldList.Select(f => f.fieldType));
+        Assert.Contains(copy.fieldList[5].trapOnList, t => t.trapType == TrapClass.TrapType.material && t.trapValue == 3);
+        Assert.Equal((StatusClass.StatusType.slow, 2), (copy.playerList[Me.index].characterList[0].nowStatusList.Last().type, copy.playerList[Me.index].characterList[0].nowStatusList.Last().turnInt));
 
         Player me = Store.Get("match-test");
         int win = me.Win, lose = me.Lose;
-        string[] ranks = Enumerable.Range(0, 4).Select(i => i == Me.index ? "1" : (i < Me.index ? i + 2 : i + 1).ToString()).Append("").ToArray();
+        string[] ranks = MeFirst();
         InGameResult.myInstant.CallResult(ranks);
         Engine.Run(1f);
         int winScore = PlayerPrefs.GetInt("S1"), winGold = PlayerPrefs.GetInt("Q3");
@@ -285,5 +292,21 @@ public class MatchTests
         Assert.True(winScore > PlayerPrefs.GetInt("S1"));
         Assert.True(winGold > PlayerPrefs.GetInt("Q3"));
         Assert.Equal(lose + 1, me.Lose);
+    }
+
+    [Fact]
+    public void MaterialsPickedUpOnTheBoardReachThePlayersCraftsWithTheResult()
+    {
+        MyTurn();
+        int field = Enumerable.Range(4, G.fieldList.Count - 5).First(i => Clear(i) && G.fieldList[i].trapOnList.Any(t => t.trapType == TrapClass.TrapType.material));
+        string craft = "Craft" + G.fieldList[field].trapOnList.First(t => t.trapType == TrapClass.TrapType.material).trapValue.ToString("D4");
+        Player me = Store.Get("match-test");
+        int had = me.Crafts.Where(c => c.ID == craft).Sum(c => c.Amount);
+        PutMeOn(field - 3);
+        Roll(1, 2);
+        Until(() => InGameMaterial.myInstant.GetMaterialString() != "", 10);
+        InGameResult.myInstant.CallResult(MeFirst());
+        Engine.Run(1f);
+        Assert.True(me.Crafts.Where(c => c.ID == craft).Sum(c => c.Amount) > had);
     }
 }
