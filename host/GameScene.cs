@@ -121,7 +121,7 @@ namespace Host
                 { 3, Ladder(9) }, { 6, Type(FieldClass.FieldType.luckyDraw) }, { 8, Type(FieldClass.FieldType.chest) },
                 { 10, Type(FieldClass.FieldType.jail) }, { 15, Ladder(22) }, { 18, Snake(5) }, { 20, Type(FieldClass.FieldType.luckyDraw) },
                 { 24, Type(FieldClass.FieldType.bigChest) }, { 27, Snake(16) }, { 30, Ladder(37) }, { 45, Snake(23) },
-                { 59, Type(FieldClass.FieldType.chest) }, { 63, Type(FieldClass.FieldType.jail) },
+                { 51, Ladder(79) }, { 59, Type(FieldClass.FieldType.chest) }, { 63, Type(FieldClass.FieldType.jail) }, { 69, Ladder(74) },
             },
             new Dictionary<int, Special>
             {
@@ -131,7 +131,7 @@ namespace Host
                 { 37, Type(FieldClass.FieldType.jail) }, { 40, Snake(30) }, { 42, Type(FieldClass.FieldType.luckyDraw) },
             },
         };
-        static readonly int[] fieldCounts = { 86, 45 };
+        static readonly int[] fieldCounts = { 87, 45 };
 
         static Special Type(FieldClass.FieldType t) { return new Special { type = t }; }
         static Special Ladder(int to) { return new Special { type = FieldClass.FieldType.ladder, gotoField = to }; }

@@ -122,56 +122,36 @@ public class MatchTests
     }
 
     [Fact]
-    public void TutorialPlaysMapOneWithSeed416ScriptedRollsAndPages()
+    public void TutorialRunsItsPagesAndScriptedRollsToTheWinAndTheResult()
     {
-        Boot(3);
+        Player me = Boot(3);
+        Assert.Equal((1, 2), (G.map, G.maxPlayer));
         Text page = InGameTutorial.myInstant.tutorialText;
-        Assert.Equal(1, G.map);
-        Assert.Equal(2, G.maxPlayer);
-        Assert.Equal(416, UnityEngine.Random.seed);
-        Assert.Contains("how to play", page.text);
-        Do("call GameMainScrip hideTutorial", "wait 1");
-        Assert.Contains("Select a card", page.text);
-        Do("call GameMainScrip hideTutorial", "wait 1", "button Game/UI/WhoPlayFrist/Card(Clone)");
-        Until(() => page.text.Contains("You first"));
-        Do("call GameMainScrip hideTutorial", "call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp");
-        Until(() => page.text.Contains("trapped"));
-        Assert.Equal(10, MyHero.onField);
-        Assert.True(MyHero.onJail);
-        Do("call GameMainScrip hideTutorial");
-        Until(() => page.text.Contains("escape"));
-        Assert.Equal(7, G.playerList[1].characterList[0].onField);
-        Do("call GameMainScrip hideTutorial", "call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp");
-        Until(() => page.text.Contains("you are free"));
-        Do("call GameMainScrip hideTutorial");
-        Until(() => page.text.Contains("lucky card"));
-        Assert.Equal(20, MyHero.onField);
-        Assert.False(MyHero.onJail);
-        Do("call GameMainScrip hideTutorial", "wait 4", "button Game/UI/LuckyDraw/Card(Clone)");
-        Until(() => page.text.Contains("Roll again"));
-        Do("call GameMainScrip hideTutorial", "wait 4", "call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp");
-        Until(() => page.text.Contains("Barrier"));
-        Assert.Equal(25, MyHero.onField);
-        Do("call GameMainScrip hideTutorial");
-        Until(() => page.text.Contains("Stairs"));
-        Do("call InGameTutorial pressPage", "wait 1", "call InGameTutorial pressPage", "wait 1");
-        Assert.Contains("Use a magical card", page.text);
-        Do("call InGameTutorial pressPage");
-        Assert.Equal(ActiveCardClass.CardLocation.discard, Me.cardList[0].location);
-        Until(() => page.text.Contains("reached the Stairs"));
-        Assert.Equal(37, MyHero.onField);
-        Do("call InGameTutorial pressPage");
-        Until(() => { Do("call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp"); return page.text.Contains("hole"); });
-        Assert.Equal(23, MyHero.onField);
-        Do("call InGameTutorial pressPage");
-        Until(() => { Do("call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp"); return page.text.Contains("Double"); });
-        Do("call InGameTutorial pressPage");
-        Until(() => { Do("call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp"); return page.text.Contains("Supply Box"); });
-        Assert.Equal(36, MyHero.onField);
-        Do("call InGameTutorial pressPage");
-        Until(() => { Do("call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp"); return G.gameStage == MainGameClass.GameStage.waitForSelectSupply; });
-        Assert.Equal(42, MyHero.onField);
-        Assert.Equal(260, G.nowEventGameInt);
+        GameObject shown = InGameTutorial.myInstant.tutorialPageList[0];
+        var pages = new List<int>();
+        int waited = 0;
+        for (int i = 0; i < 1200 && G.nowEventGameInt < 420; i++)
+        {
+            Engine.Run(0.5f);
+            int ev = G.nowEventGameInt;
+            if (shown.activeSelf && page.text == InGameLocalizer.myInstant.tutorialMessage(ev) && !pages.Contains(ev))
+            {
+                pages.Add(ev);   // 40 and 400 ask for the roll; every other page is pressed
+                if (ev != 40 && ev != 400) { Do("wait 1", "call InGameTutorial pressPage"); waited = -2; continue; }
+            }
+            waited = G.gameStage == MainGameClass.GameStage.waitForRolldice ? waited + 1 : Math.Min(waited, 0);
+            if (G.gamePhase == MainGameClass.GamePhase.selectWhoFirst) Do("button Game/UI/WhoPlayFrist/Card(Clone)");
+            if (G.nowPlayerTurn == Me.index && waited > 2 && GameUiController.myInstant.canActionBool)
+                Do("call DiceControlGauge onPressDown", "wait 0.3", "call DiceControlGauge onPressUp");
+            if (G.gameStage == MainGameClass.GameStage.waitForSelectLuckyDraw) Do("button Game/UI/LuckyDraw/Card(Clone)");
+            if (G.gameStage == MainGameClass.GameStage.waitForSelectChestDraw || G.gameStage == MainGameClass.GameStage.waitForSelectSupply) Do("button Card0", "button Card1");
+        }
+        Assert.Equal(new[] { 0, 10, 40, 50, 60, 70, 80, 90, 100, 130, 140, 145, 150, 170, 200, 240, 280, 300, 320, 330, 370, 380, 390, 400, 410 }, pages);
+        Assert.Equal(420, G.nowEventGameInt);
+        Assert.Equal(G.fieldList.Count - 1, MyHero.onField);
+        Assert.Equal(G.fieldList.Count - 4, G.playerList[1].characterList[0].onField);   // the 7 he rolled, cut short by the player's skill
+        Engine.Run(30f);
+        Assert.Equal(1, me.Win);
         Assert.Empty(Engine.Errors);
     }
 

@@ -14,9 +14,7 @@ public class InGameTutorial : MonoBehaviour {
 	}
 
 	public IEnumerator IEshowTutorial(int eventInt){
-		for(int i=0;i<tutorialPageList.Length;i++){
-			tutorialPageList[i].SetActive(false);
-		}
+		hidePages();
 		yield return new WaitForSeconds(0.5f);
 		int pageInt = 0;
 		if(eventInt == 140 || eventInt == 145){
@@ -34,6 +32,7 @@ public class InGameTutorial : MonoBehaviour {
 
 	public void pressPage(){
 		MainGameClass thisGame = GameMainScrip.myInstant.thisGame;
+		hidePages();
 		if(thisGame.nowEventGameInt == 140){			//	the card menu opens: use the magical card
 			thisGame.nowEventGameInt = 145;
 			InGameActiveCard.myInstant.ToggleCardMenu();
@@ -50,6 +49,12 @@ public class InGameTutorial : MonoBehaviour {
 			InGameChestDraw.myInstant.pressConfirmCard();
 		}else{
 			GameMainScrip.myInstant.hideTutorial();
+		}
+	}
+
+	void hidePages(){
+		for(int i=0;i<tutorialPageList.Length;i++){
+			tutorialPageList[i].SetActive(false);
 		}
 	}
 }
