@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The online match (a one-player Photon room from the main menu; empty seats are AI) with the server
-/// stand-in in-process, then the rules it rests on: active-card use and the game's packing.</summary>
+/// stand-in in-process, then the rules it rests on: active-card use.</summary>
 public class OnlineMatchTests
 {
     static readonly int Port = TestServer.Port;

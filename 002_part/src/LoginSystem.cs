@@ -259,7 +259,7 @@ public class LoginSystem : MonoBehaviour {
 			{
 				SaveDataOnDevice.SetUDIDFromRegister(textSplit[1]);
 			}
-			PlayerPrefs.SetInt("mainMode", 3);	// a new player's first game is the tutorial
+			PlayerPrefs.SetInt("mainMode", (int)MainGameClass.MainMode.tutorial);	// a new player's first game is the tutorial
 			uiLogin.rootInputInvitorID.SetActive(false);
 			FinishLogin();
 		}
