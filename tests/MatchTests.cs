@@ -218,6 +218,7 @@ public class MatchTests
         MyTurn();
         int field = NormalFieldAfter(10);
         PutMeOn(field);
+        foreach (CharacterClass c in G.fieldList[0].charOnList.ToList()) { G.fieldList[0].charOnList.Remove(c); c.onField = 1; G.fieldList[1].charOnList.Add(c); }   // a match under way: nobody left on the start
         int gold = Me.goldGetInGame, gem = Me.gemGetInGame, score = Me.scoreGetInGame;
         Card(100);
         Until(() => Me.goldGetInGame == gold + 500, 10);
