@@ -23,7 +23,7 @@ public class Canvas3dObject : MonoBehaviour {
 				}
 			}
 		} else {
-			objecttarget = GetComponent<GameObject>();
+			objecttarget = gameObject;
 		}
 	}
 }
