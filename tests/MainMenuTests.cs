@@ -48,6 +48,8 @@ public class MainMenuTests
         Player me = Boot();
         Assert.NotEmpty(Data.Instance.heroList);
         Assert.NotEmpty(Data.Instance.islandList);
+        DataObject lv5 = Data.Instance.GetHeroWithStatus("Hero0002", 5);   // score and control 1.2, and 40 % more at level 5
+        Assert.Equal((1.68, 1.68), (Math.Round(lv5.statScore, 2), Math.Round(lv5.statControl, 2)));
         Assert.Equal(me.Gold.ToString(), TextOf("Gold"));
         Assert.Equal(me.Gem.ToString(), TextOf("Gem"));
         Assert.Equal(me.Meat.ToString(), TextOf("Meat"));

@@ -262,7 +262,7 @@ public class Data : MonoBehaviour
 		hero.statExp += (data.statExp * percentIncreaseStat);
 		hero.statGold += (data.statGold * percentIncreaseStat);
 		hero.statLuck += (data.statLuck * percentIncreaseStat);
-		hero.statControl += (data.statControl * percentIncreaseStat);
+		hero.statScore += (data.statScore * percentIncreaseStat);
 		return hero;
 	}
 
@@ -315,7 +315,7 @@ public class Data : MonoBehaviour
 		pet.statExp += (data.statExp * percentIncreaseStat);
 		pet.statGold += (data.statGold * percentIncreaseStat);
 		pet.statLuck += (data.statLuck * percentIncreaseStat);
-		pet.statControl += (data.statControl * percentIncreaseStat);
+		pet.statScore += (data.statScore * percentIncreaseStat);
 		return pet;
 	}
 
@@ -369,7 +369,7 @@ public class Data : MonoBehaviour
 		dice.statExp += (data.statExp * percentIncreaseStat);
 		dice.statGold += (data.statGold * percentIncreaseStat);
 		dice.statLuck += (data.statLuck * percentIncreaseStat);
-		dice.statControl += (data.statControl * percentIncreaseStat);
+		dice.statScore += (data.statScore * percentIncreaseStat);
 		return dice;
 	}
 
@@ -422,7 +422,7 @@ public class Data : MonoBehaviour
 		item.statExp += (data.statExp * percentIncreaseStat);
 		item.statGold += (data.statGold * percentIncreaseStat);
 		item.statLuck += (data.statLuck * percentIncreaseStat);
-		item.statControl += (data.statControl * percentIncreaseStat);
+		item.statScore += (data.statScore * percentIncreaseStat);
 		return item;
 	}
 
