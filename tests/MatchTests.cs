@@ -234,6 +234,7 @@ public class MatchTests
         MyHero.nowStatusList.Clear();
         Card(19);
         Until(() => MyHero.onField == field - 4, 15);
+        Assert.Contains(MyHero, G.fieldList[field - 4].charOnList);   // the knocked hero stands on the field it landed on
     }
 
     [Fact]

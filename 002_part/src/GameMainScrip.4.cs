@@ -174,7 +174,7 @@ public partial class GameMainScrip : Photon.MonoBehaviour
 				}
 				
 				for(int j = 0 ; j < follower.Count;j++){
-					if(knockValue>0) to = thisGame.fieldList[curField+1].pathNormal[0];
+					if(knockValue>0){ if(curField-1>=0) to = thisGame.fieldList[curField-1].pathNormal[0]; }
 					else if(knockValue<0&&(curField-(2+j))>=0)to = thisGame.fieldList[curField-1].pathNormal[0];
 					follower[j].obj.GetComponent<UpdateLookAt>().SetLookAt(to);
 					if(time<=0)time =CalculateDistTime(from,to,0.1f);
@@ -184,6 +184,7 @@ public partial class GameMainScrip : Photon.MonoBehaviour
 			}
 			target.obj.GetComponent<Animation>().Play("Idle");
 			target.onField = targetField;
+			thisGame.fieldList[targetField].charOnList.Add(target);
 			for(int i = 0 ; i < follower.Count;i++){
 				follower[i].onField = targetField;
 				thisGame.fieldList[targetField].charOnList.Add(follower[i]);
