@@ -588,7 +588,7 @@ public partial class GameMainScrip : Photon.MonoBehaviour
         }
 
         // Walk backward.
-        for (int i = walkValue; i < 0; i++)
+        for (int i = 0; i > walkValue; i--)
         {
             if (tempThisCharOn == 0)
             {
@@ -677,7 +677,7 @@ public partial class GameMainScrip : Photon.MonoBehaviour
                 {
                     QueueClass confuseQueue = new QueueClass();
                     confuseQueue.type = QueueClass.Type.walkValue;
-                    confuseQueue.value = -(i + 1);
+                    confuseQueue.value = (i - 1) - walkValue;
                     confuseQueue.lastWalk = false;
                     confuseQueue.character = charWalker;
                     charWalker.queueList.Add(confuseQueue);
@@ -694,7 +694,7 @@ public partial class GameMainScrip : Photon.MonoBehaviour
             tempWalkerObj.GetComponent<Animation>().Play("Idle");
             insertEventBool = false;
             int randomChance = Random.Range(0, 100);
-            while (thisGame.fieldList[tempThisCharOn].trapOnList.Count > 0)
+            while (charWalker.type == CharacterClass.Type.player && thisGame.fieldList[tempThisCharOn].trapOnList.Count > 0)
             {
                 if (charWalker.type == CharacterClass.Type.player)
                 {
@@ -796,7 +796,7 @@ public partial class GameMainScrip : Photon.MonoBehaviour
                                     StartCoroutine(IESubFieldMoveForAllExcept(null, charEffect.onField));
                                     Vector3 fromPosition = thisGame.fieldList[charEffect.onField].pathNormal[0];
                                     Vector3 toPosition = thisGame.fieldList[charEffect.onField - 1].pathNormal[0];
-                                    Vector3 lookPosition = thisGame.fieldList[charEffect.onField + 1].pathNormal[0];
+                                    Vector3 lookPosition = thisGame.fieldList[Mathf.Min(charEffect.onField + 1, thisGame.fieldList.Count - 1)].pathNormal[0];
                                     charEffect.onField--;
                                     if (!thisGame.fieldList[charEffect.onField].charOnList.Contains(charEffect))
                                     {
