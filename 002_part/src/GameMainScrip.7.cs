@@ -245,12 +245,17 @@ public partial class GameMainScrip : Photon.MonoBehaviour {
 				}
 			} else if (target == SkillClass.EffectToTarget.oneOther) {
 				charList.Remove (user);
+				if (charList.Count == 0) {
+					return charList;
+				}
 				int randomValue = UnityEngine.Random.Range (0, charList.Count);
 				effectCharList.Add (charList [randomValue]);
 			} else if (target == SkillClass.EffectToTarget.oneOtherAndSelf) {
 				charList.Remove (user);
-				int randomValue = UnityEngine.Random.Range (0, charList.Count);
-				effectCharList.Add (charList [randomValue]);
+				if (charList.Count > 0) {
+					int randomValue = UnityEngine.Random.Range (0, charList.Count);
+					effectCharList.Add (charList [randomValue]);
+				}
 				effectCharList.Add (user);
 			} else if (target == SkillClass.EffectToTarget.allChar) {
 				effectCharList = charList;
@@ -271,10 +276,12 @@ public partial class GameMainScrip : Photon.MonoBehaviour {
 						i--;
 					}
 				}
-				int randomIndex = UnityEngine.Random.Range (0, selectedField.Count);
-				FieldClass tempField = selectedField [randomIndex];
-				selectedField.Clear ();
-				selectedField.Add (tempField);
+				if (selectedField.Count > 0) {
+					int randomIndex = UnityEngine.Random.Range (0, selectedField.Count);
+					FieldClass tempField = selectedField [randomIndex];
+					selectedField.Clear ();
+					selectedField.Add (tempField);
+				}
 			} else if (target == SkillClass.EffectToTarget.allFieldNoChar) {
 				for (int fieldCount = selectedField.Count, i = 0; i < fieldCount; i++) {
 					if (selectedField [i].charOnList.Count > 0) {
