@@ -175,7 +175,7 @@ public partial class GameMainScrip : Photon.MonoBehaviour
                     }
                 }
             }
-            if (rankCount == 1 && thisGame.nowPlayerTurn == iamPlayer.index) //iam winer~~~
+            if (rankCount == 1 && i == iamPlayer.index) //iam winer~~~
             {
                 isSelfWin = true;
             }
