@@ -1169,10 +1169,11 @@ public partial class GameMainScrip : Photon.MonoBehaviour
 		}
 		else if (skillUse.effect == SkillClass.Effect.dropTrap)
 		{
-			TrapClass trap = GenerateTrap(skillUse.extraString);
+			TrapClass trap;
 			GameObject dummy = new GameObject();
 			for (int i = 0; i < fieldNum; i++)
 			{
+				trap = GenerateTrap(skillUse.extraString);
 				dummy.transform.position = fieldList[0].pathNormal[0];
 				MyCamcontrol.myInstant.followTran = dummy.transform;
 				yield return new WaitForSeconds(1f);
