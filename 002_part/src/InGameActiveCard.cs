@@ -322,6 +322,7 @@ public class InGameActiveCard : MonoBehaviour {
 		if (tarPlayer == thisPlayer) {
 			for (int i = 0; i < tarPlayer.cardList.Count; i++) {
 				if (cards[i] != null && cards [i].skillID+200 == id) {
+					cards [i].transform.SetParent (null);
 					Destroy (cards [i].gameObject);
 					if (Data.Instance != null) {
 						Data.Instance.SendDataPlayer (0,0,0,0,0,0,0,cards[i].uniqueSlot,GameMainScrip.myInstant.iamPlayer.playerID,string.Empty, string.Empty, null, null);
