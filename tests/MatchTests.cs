@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -257,6 +258,10 @@ public class MatchTests
         string packed = InGamePacking.myInstant.packingThisGame(G);
         MainGameClass copy = InGamePacking.myInstant.unpackingThisGame(packed);
         Assert.Equal(packed, InGamePacking.myInstant.packingThisGame(copy));
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");   // a device that writes 1,5 for 1.5
+        try { Assert.Equal(packed, InGamePacking.myInstant.packingThisGame(InGamePacking.myInstant.unpackingThisGame(packed))); }
+        finally { CultureInfo.CurrentCulture = culture; }
         Assert.Equal(G.playerList.Select(p => p.characterList[0].onField), copy.playerList.Select(p => p.characterList[0].onField));
         Assert.Equal(G.fieldList.Select(f => f.fieldType), copy.fieldList.Select(f => f.fieldType));
         Assert.Contains(copy.fieldList[5].trapOnList, t => t.trapType == TrapClass.TrapType.material && t.trapValue == 3);

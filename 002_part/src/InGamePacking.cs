@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class InGamePacking : MonoBehaviour {
 	public static InGamePacking myInstant;
@@ -111,11 +112,11 @@ public class InGamePacking : MonoBehaviour {
 			retString += packingItems(tempPlayer.itemList) + "/DHP/";
 			retString += packingCardList(tempPlayer.cardList) + "/DHP/";
 			retString += tempPlayer.lv + "/DHP/";
-			retString += tempPlayer.sumScore + "/DHP/";
-			retString += tempPlayer.sumGold + "/DHP/";
-			retString += tempPlayer.sumExp + "/DHP/";
-			retString += tempPlayer.sumControl + "/DHP/";
-			retString += tempPlayer.sumLuck + "/DHP/";
+			retString += tempPlayer.sumScore.ToString(CultureInfo.InvariantCulture) + "/DHP/";
+			retString += tempPlayer.sumGold.ToString(CultureInfo.InvariantCulture) + "/DHP/";
+			retString += tempPlayer.sumExp.ToString(CultureInfo.InvariantCulture) + "/DHP/";
+			retString += tempPlayer.sumControl.ToString(CultureInfo.InvariantCulture) + "/DHP/";
+			retString += tempPlayer.sumLuck.ToString(CultureInfo.InvariantCulture) + "/DHP/";
 			retString += tempPlayer.fbID + "/DHP/";
 			retString += tempPlayer.doubleCount + "/DHP/";
 			retString += tempPlayer.materialGetInGame + "/DHP/";
@@ -164,11 +165,11 @@ public class InGamePacking : MonoBehaviour {
 			tempPlayer.itemList = unpackingItems(playerSubStr[21]);
 			tempPlayer.cardList = unpackingCardList(playerSubStr[22]);
 			tempPlayer.lv = int.Parse(playerSubStr[23]);
-			tempPlayer.sumScore = float.Parse(playerSubStr[24]);
-			tempPlayer.sumGold = float.Parse(playerSubStr[25]);
-			tempPlayer.sumExp = float.Parse(playerSubStr[26]);
-			tempPlayer.sumControl = float.Parse(playerSubStr[27]);
-			tempPlayer.sumLuck = float.Parse(playerSubStr[28]);
+			tempPlayer.sumScore = float.Parse(playerSubStr[24], CultureInfo.InvariantCulture);
+			tempPlayer.sumGold = float.Parse(playerSubStr[25], CultureInfo.InvariantCulture);
+			tempPlayer.sumExp = float.Parse(playerSubStr[26], CultureInfo.InvariantCulture);
+			tempPlayer.sumControl = float.Parse(playerSubStr[27], CultureInfo.InvariantCulture);
+			tempPlayer.sumLuck = float.Parse(playerSubStr[28], CultureInfo.InvariantCulture);
 			tempPlayer.fbID = playerSubStr[29];
 			tempPlayer.doubleCount = int.Parse(playerSubStr[30]);
 			tempPlayer.materialGetInGame = playerSubStr[31];
@@ -262,15 +263,15 @@ public class InGamePacking : MonoBehaviour {
 			retString += ((int)tempChar.type) + "/DHC" + myCharListCount+ "/";
 			retString += packingPlayerIndex(tempChar.playerOwner) + "/DHC" + myCharListCount+ "/";
 			retString += (tempChar.lv) + "/DHC" + myCharListCount+ "/";
-			retString += (tempChar.statsGold) + "/DHC" + myCharListCount+ "/";
-			retString += (tempChar.statsExp) + "/DHC" + myCharListCount+ "/";
-			retString += (tempChar.statsScore) + "/DHC" + myCharListCount+ "/";
-			retString += (tempChar.statsDiceControl) + "/DHC" + myCharListCount+ "/";
-			retString += (tempChar.statsLuck) + "/DHC" + myCharListCount+ "/";
+			retString += (tempChar.statsGold.ToString(CultureInfo.InvariantCulture)) + "/DHC" + myCharListCount+ "/";
+			retString += (tempChar.statsExp.ToString(CultureInfo.InvariantCulture)) + "/DHC" + myCharListCount+ "/";
+			retString += (tempChar.statsScore.ToString(CultureInfo.InvariantCulture)) + "/DHC" + myCharListCount+ "/";
+			retString += (tempChar.statsDiceControl.ToString(CultureInfo.InvariantCulture)) + "/DHC" + myCharListCount+ "/";
+			retString += (tempChar.statsLuck.ToString(CultureInfo.InvariantCulture)) + "/DHC" + myCharListCount+ "/";
 			retString += (tempChar.blockSkillThisTurn == true ? "1" : "0") + "/DHC" + myCharListCount+ "/";
 			retString += (tempChar.onJail == true ? "1" : "0") + "/DHC" + myCharListCount+ "/";
 			retString += (tempChar.onField) + "/DHC" + myCharListCount+ "/";
-			retString += (tempChar.walkSpeed) + "/DHC" + myCharListCount+ "/";
+			retString += (tempChar.walkSpeed.ToString(CultureInfo.InvariantCulture)) + "/DHC" + myCharListCount+ "/";
 			if(tempChar.followingChar != null){
 				retString += (tempChar.followingChar.inGameid) + "/DHC" + myCharListCount+ "/";
 			}else{
@@ -302,11 +303,11 @@ public class InGamePacking : MonoBehaviour {
 					tempChar.playerOwner = newMainGame.playerList[tempChar.playerOwner.index];
 				}
 				tempChar.lv = int.Parse(charSubStr[4]);
-				tempChar.statsGold = float.Parse(charSubStr[5]);
-				tempChar.statsExp = float.Parse(charSubStr[6]);
-				tempChar.statsScore = float.Parse(charSubStr[7]);
-				tempChar.statsDiceControl = float.Parse(charSubStr[8]);
-				tempChar.statsLuck = float.Parse(charSubStr[9]);
+				tempChar.statsGold = float.Parse(charSubStr[5], CultureInfo.InvariantCulture);
+				tempChar.statsExp = float.Parse(charSubStr[6], CultureInfo.InvariantCulture);
+				tempChar.statsScore = float.Parse(charSubStr[7], CultureInfo.InvariantCulture);
+				tempChar.statsDiceControl = float.Parse(charSubStr[8], CultureInfo.InvariantCulture);
+				tempChar.statsLuck = float.Parse(charSubStr[9], CultureInfo.InvariantCulture);
 				if(charSubStr[10] == "1"){
 					tempChar.blockSkillThisTurn = true;
 				}else{
@@ -318,7 +319,7 @@ public class InGamePacking : MonoBehaviour {
 					tempChar.onJail = false;
 				}
 				tempChar.onField = int.Parse(charSubStr[12]);
-				tempChar.walkSpeed = float.Parse(charSubStr[13]);
+				tempChar.walkSpeed = float.Parse(charSubStr[13], CultureInfo.InvariantCulture);
 				CharacterClass tempFollowChar = new CharacterClass ();
 				tempFollowChar.inGameid = int.Parse(charSubStr[14]);
 				tempChar.followingChar = tempFollowChar;
@@ -390,11 +391,11 @@ public class InGamePacking : MonoBehaviour {
 		string retString = string.Empty;
 		retString += (sendDice.id) + "/DHD/";
 		retString += (sendDice.lv) + "/DHD/";
-		retString += (sendDice.statsGold) + "/DHD/";
-		retString += (sendDice.statsExp) + "/DHD/";
-		retString += (sendDice.statsScore) + "/DHD/";
-		retString += (sendDice.statsDiceControl) + "/DHD/";
-		retString += (sendDice.statsLuck) + "/DHD/";
+		retString += (sendDice.statsGold.ToString(CultureInfo.InvariantCulture)) + "/DHD/";
+		retString += (sendDice.statsExp.ToString(CultureInfo.InvariantCulture)) + "/DHD/";
+		retString += (sendDice.statsScore.ToString(CultureInfo.InvariantCulture)) + "/DHD/";
+		retString += (sendDice.statsDiceControl.ToString(CultureInfo.InvariantCulture)) + "/DHD/";
+		retString += (sendDice.statsLuck.ToString(CultureInfo.InvariantCulture)) + "/DHD/";
 		retString += (sendDice.rank) + "/DHD/";
 		return retString;
 	}
@@ -403,11 +404,11 @@ public class InGamePacking : MonoBehaviour {
 		string[] diceStr = packString.Split(new string[]{"/DHD/"},System.StringSplitOptions.None);
 		retThis.id = int.Parse(diceStr[0]);
 		retThis.lv = int.Parse(diceStr[1]);
-		retThis.statsGold = float.Parse(diceStr[2]);
-		retThis.statsExp = float.Parse(diceStr[3]);
-		retThis.statsScore = float.Parse(diceStr[4]);
-		retThis.statsDiceControl = float.Parse(diceStr[5]);
-		retThis.statsLuck = float.Parse(diceStr[6]);
+		retThis.statsGold = float.Parse(diceStr[2], CultureInfo.InvariantCulture);
+		retThis.statsExp = float.Parse(diceStr[3], CultureInfo.InvariantCulture);
+		retThis.statsScore = float.Parse(diceStr[4], CultureInfo.InvariantCulture);
+		retThis.statsDiceControl = float.Parse(diceStr[5], CultureInfo.InvariantCulture);
+		retThis.statsLuck = float.Parse(diceStr[6], CultureInfo.InvariantCulture);
 		retThis.rank = (diceStr[7]);
 		return retThis;
 	}
@@ -417,11 +418,11 @@ public class InGamePacking : MonoBehaviour {
 			ItemClass sendThis = sendItem[i];
 			retString += (sendThis.id) + "/DHI/";
 			retString += (sendThis.lv) + "/DHI/";
-			retString += (sendThis.statsGold) + "/DHI/";
-			retString += (sendThis.statsExp) + "/DHI/";
-			retString += (sendThis.statsScore) + "/DHI/";
-			retString += (sendThis.statsDiceControl) + "/DHI/";
-			retString += (sendThis.statsLuck) + "/DHI/";
+			retString += (sendThis.statsGold.ToString(CultureInfo.InvariantCulture)) + "/DHI/";
+			retString += (sendThis.statsExp.ToString(CultureInfo.InvariantCulture)) + "/DHI/";
+			retString += (sendThis.statsScore.ToString(CultureInfo.InvariantCulture)) + "/DHI/";
+			retString += (sendThis.statsDiceControl.ToString(CultureInfo.InvariantCulture)) + "/DHI/";
+			retString += (sendThis.statsLuck.ToString(CultureInfo.InvariantCulture)) + "/DHI/";
 			retString += (sendThis.rank) + "/DHI/";
 			if(i != sendItem.Count-1){
 				retString += "/DHEI/";
@@ -439,11 +440,11 @@ public class InGamePacking : MonoBehaviour {
 				print("ItemSubString"+itemSubStr);
 				tempItem.id = int.Parse(itemSubStr[0]);
 				tempItem.lv = int.Parse(itemSubStr[1]);
-				tempItem.statsGold = float.Parse(itemSubStr[2]);
-				tempItem.statsExp = float.Parse(itemSubStr[3]);
-				tempItem.statsScore = float.Parse(itemSubStr[4]);
-				tempItem.statsDiceControl = float.Parse(itemSubStr[5]);
-				tempItem.statsLuck = float.Parse(itemSubStr[6]);
+				tempItem.statsGold = float.Parse(itemSubStr[2], CultureInfo.InvariantCulture);
+				tempItem.statsExp = float.Parse(itemSubStr[3], CultureInfo.InvariantCulture);
+				tempItem.statsScore = float.Parse(itemSubStr[4], CultureInfo.InvariantCulture);
+				tempItem.statsDiceControl = float.Parse(itemSubStr[5], CultureInfo.InvariantCulture);
+				tempItem.statsLuck = float.Parse(itemSubStr[6], CultureInfo.InvariantCulture);
 				tempItem.rank = (itemSubStr[7]);
 				retList.Add(tempItem);
 			}
@@ -454,11 +455,11 @@ public class InGamePacking : MonoBehaviour {
 		string retString = string.Empty;
 		retString += sendPet.id + "/DHPET/";
 		retString += sendPet.lv + "/DHPET/";
-		retString += sendPet.statsGold + "/DHPET/";
-		retString += sendPet.statsExp + "/DHPET/";
-		retString += sendPet.statsScore + "/DHPET/";
-		retString += sendPet.statsDiceControl + "/DHPET/";
-		retString += sendPet.statsLuck + "/DHPET/";
+		retString += sendPet.statsGold.ToString(CultureInfo.InvariantCulture) + "/DHPET/";
+		retString += sendPet.statsExp.ToString(CultureInfo.InvariantCulture) + "/DHPET/";
+		retString += sendPet.statsScore.ToString(CultureInfo.InvariantCulture) + "/DHPET/";
+		retString += sendPet.statsDiceControl.ToString(CultureInfo.InvariantCulture) + "/DHPET/";
+		retString += sendPet.statsLuck.ToString(CultureInfo.InvariantCulture) + "/DHPET/";
 		retString += sendPet.rank + "/DHPET/";
 		return retString;
 	}
@@ -467,11 +468,11 @@ public class InGamePacking : MonoBehaviour {
 		string[] petStr = packString.Split(new string[]{"/DHPET/"},System.StringSplitOptions.None);
 		retThis.id =int.Parse( petStr[0]);
 		retThis.lv =int.Parse( petStr[1]);
-		retThis.statsGold =float.Parse( petStr[2]);
-		retThis.statsExp =float.Parse( petStr[3]);
-		retThis.statsScore =float.Parse( petStr[4]);
-		retThis.statsDiceControl =float.Parse( petStr[5]);
-		retThis.statsLuck =float.Parse( petStr[6]);
+		retThis.statsGold =float.Parse( petStr[2], CultureInfo.InvariantCulture);
+		retThis.statsExp =float.Parse( petStr[3], CultureInfo.InvariantCulture);
+		retThis.statsScore =float.Parse( petStr[4], CultureInfo.InvariantCulture);
+		retThis.statsDiceControl =float.Parse( petStr[5], CultureInfo.InvariantCulture);
+		retThis.statsLuck =float.Parse( petStr[6], CultureInfo.InvariantCulture);
 		retThis.rank = (petStr[7]);
 		return retThis;
 	}
@@ -611,7 +612,7 @@ public class InGamePacking : MonoBehaviour {
 		string retString = string.Empty;
 		for(int i=0;i<sendV3List.Count;i++){
 			Vector3 tempV3 = sendV3List[i];
-			retString += tempV3.x + "," + tempV3.y + "," + tempV3.z + "/DHV3/";
+			retString += tempV3.x.ToString(CultureInfo.InvariantCulture) + "," + tempV3.y.ToString(CultureInfo.InvariantCulture) + "," + tempV3.z.ToString(CultureInfo.InvariantCulture) + "/DHV3/";
 		}
 		return retString;
 	}
@@ -621,7 +622,7 @@ public class InGamePacking : MonoBehaviour {
 		for(int i=0;i<v3Str.Length;i++){
 			if(v3Str[i] != string.Empty){
 				string[] v3SubStr = v3Str[i].Split(new string[]{","},System.StringSplitOptions.None);
-				retList.Add(new Vector3(float.Parse(v3SubStr[0]),float.Parse(v3SubStr[1]),float.Parse(v3SubStr[2])));
+				retList.Add(new Vector3(float.Parse(v3SubStr[0], CultureInfo.InvariantCulture),float.Parse(v3SubStr[1], CultureInfo.InvariantCulture),float.Parse(v3SubStr[2], CultureInfo.InvariantCulture)));
 			}
 		}
 		return retList;
