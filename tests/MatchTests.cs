@@ -279,6 +279,11 @@ public class MatchTests
         Assert.True(winScore > PlayerPrefs.GetInt("S1"));
         Assert.True(winGold > PlayerPrefs.GetInt("Q3"));
         Assert.Equal(lose + 1, me.Lose);
+        Me.neverAuto = false;
+        InGameResult.myInstant.CallResult(ranks);
+        Engine.Run(1f);
+        Me.neverAuto = true;
+        Assert.True(winGold > PlayerPrefs.GetInt("Q3"));   // a player who never let the AI play gets a tenth more gold
     }
 
     [Fact]

@@ -223,7 +223,7 @@ public class InGameResult : MonoBehaviour
 			ResultStat nonAutoStat = new ResultStat();
 			nonAutoStat.refid = 0;
 
-			if(nonAutoStat.gold>0){
+			if(baseStat.gold>0){
 				nonAutoStat.gold = Mathf.RoundToInt(baseStat.gold*0.10f);
 			}
 			nonAutoStat.exp = Mathf.RoundToInt(baseStat.exp*0.10f);
@@ -249,7 +249,7 @@ public class InGameResult : MonoBehaviour
 					percent = 0.13f;
 				}
 				charBonus.exp = Mathf.RoundToInt(baseStat.exp*percent);
-				if(charBonus.gold>0){
+				if(baseStat.gold>0){
 					percent = 0.01f*(level/4);
 					charBonus.gold = Mathf.RoundToInt(baseStat.gold*percent);
 				}
