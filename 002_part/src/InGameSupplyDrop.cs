@@ -301,7 +301,7 @@ public class InGameSupplyDrop : MonoBehaviour {
 		{
 			if(curCardObj[i] != null && i != curSel)
 			{
-				curY *= rowType;
+				curY = 0.25f * rowType;
 				
 				if(order < perRow)
 				{
