@@ -344,6 +344,11 @@ public class MainMenuTests
         Assert.InRange(bob.timeCount, 50, 57);
         Info.Callback_SendFriendPoint(new Result { text = "Fail" });
         Assert.InRange(bob.timeCount, 50, 57);
+        Info.RefreshFriendCoolDown();   // the friend list drawn again keeps one countdown
+        Engine.Run(1f);
+        Info.Callback_SendFriendPoint(new Result { text = "Success|{\"FriendUserID\":\"bob\",\"TimeLast\":1000,\"TimeFinish\":1060}" });
+        Engine.Run(3.1f);
+        Assert.InRange(Info.friendIDList.First(f => f.userID == "bob").timeCount, 56, 57);
     }
 
     [Fact]

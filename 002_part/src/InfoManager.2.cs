@@ -225,6 +225,8 @@ public partial class InfoManager : MonoBehaviour
         friendIDList = listB;
     }
 
+    private Coroutine countingRankFriendCoroutine;
+
     void GenerateRankFriendObject()
     {
         for (int i = 0; i < friendRankObject.Count; i++)
@@ -264,7 +266,11 @@ public partial class InfoManager : MonoBehaviour
             friendRankObject.Add(rObject);
         }
 
-        StartCoroutine(CountingRankObjectFriend());
+        if (countingRankFriendCoroutine != null)
+        {
+            StopCoroutine(countingRankFriendCoroutine);
+        }
+        countingRankFriendCoroutine = StartCoroutine(CountingRankObjectFriend());
     }
 
     IEnumerator CountingRankObjectFriend()

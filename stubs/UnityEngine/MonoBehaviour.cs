@@ -21,6 +21,7 @@ namespace UnityEngine
             return Engine.Start(this, routine);
         }
         public void StopCoroutine(IEnumerator routine) { Engine.Stop(c => c.owner == this && c.root == routine); }
+        public void StopCoroutine(Coroutine routine) { Engine.Stop(c => c == routine); }
         public void StopAllCoroutines() { Engine.Stop(c => c.owner == this); }
 
         public void Invoke(string methodName, float time) { Engine.Later(time, () => { if (this) Engine.CallByName(this, methodName, null); }, this, methodName); }
