@@ -192,6 +192,9 @@ public class MainMenuTests
         string inviter = LanguageSystem.Instance.GetMessage("Inviter");
         Assert.Equal(new[] { inviter + " 2", inviter + " 7" }, rewards.Select(r => r.textAmountInv.text));
         Assert.False(Info.uiInfo.loadingScreen.activeSelf);
+        Store.D["invite"] = JsonNode.Parse("[]");
+        Do("call InfoManager ButtonWindowFriend", "wait 1");
+        Assert.Empty(In<RewardObject>("InviteRewards"));
     }
 
     [Fact]

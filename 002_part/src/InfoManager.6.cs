@@ -453,6 +453,7 @@ public partial class InfoManager : MonoBehaviour {
             rewardObjectList.Clear();
             for (int i = 0; i < splitText.Length; i++) {
                 var N = MiniJSON.Json.Deserialize(splitText[i]) as Dictionary<string, object>;
+                if (N == null) continue;
                 GameObject reward = (GameObject)Instantiate(uiInfo.rewardObjectPref, Vector3.zero, Quaternion.identity);
                 reward.transform.parent = uiInfo.gridRewardObject;
                 reward.transform.localScale = new Vector3(1f, 1f, 1f);
