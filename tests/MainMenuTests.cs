@@ -366,6 +366,8 @@ public class MainMenuTests
         Assert.Equal("10+", Info.uiInfo.notiAountInbox.text);
         Info.Callback_GetMailListNotShow(new Result { text = "Nothing return form www" });
         Assert.Empty(Info.inboxObjectList);
+        Info.Callback_GetMailListNotShow(new Result { text = Mail(3).Replace("Gold0001", "Pet01") });
+        Assert.Equal(new[] { "s3" }, Info.inboxObjectList.Select(m => m.hashItem));
     }
 
     [Fact]

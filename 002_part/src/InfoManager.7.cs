@@ -49,7 +49,7 @@ public partial class InfoManager : MonoBehaviour {
 					
 					if(itemJSON["ItemID"].ToString().Substring(0,4) == "Deck"){
 						inboxObj.imgItem.sprite = LoadingAssetBundle.Instance.LoadSpriteABs(itemJSON["ItemID"].ToString().Substring(0,4)+"UI"+itemJSON["ItemID"].ToString().Substring(4));
-					}else if(itemJSON["ItemID"].ToString().Substring(0,7) == "Tresure"){
+					}else if(itemJSON["ItemID"].ToString().StartsWith("Tresure", System.StringComparison.Ordinal)){
 						inboxObj.imgItem.sprite = LoadingAssetBundle.Instance.LoadSpriteABs(itemJSON["ItemID"].ToString().Substring(0,7)+"UI"+itemJSON["ItemID"].ToString().Substring(7));
 					}else if(itemJSON["ItemID"].ToString().Substring(0,4) == "Gold"){
 						inboxObj.imgItem.sprite = LoadingAssetBundle.Instance.LoadSpriteABs(itemJSON["ItemID"].ToString().Substring(0,4)+"UI"+itemJSON["ItemID"].ToString().Substring(4));
