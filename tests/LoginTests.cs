@@ -81,6 +81,10 @@ public class LoginTests
         Assert.Contains(Store.S(Store.D["stat"]["URLPlayStore"]), Application.openedUrls);
         Assert.False(Shown("RootLoginButton"));
 
+        Boot().version = "0.9.10";   // older than the server's 1.0.0, part by part
+        Do("button ButtonStart", "wait 0.5");
+        Assert.Equal(LanguageSystem.Instance.GetMessage("RequireUpdate"), Dialog());
+
         Boot();
         Store.D["stat"]["LoginStat"] = "OFF";
         Do("button ButtonStart", "wait 0.5");

@@ -432,9 +432,9 @@ public class PatchAndLogin : MonoBehaviour {
             Debug.Log("Version IOS : " + dict["VersionIOS"].ToString());
             Debug.Log("Version Android " + dict["VersionAndroid"].ToString());
 
-            int clientVer = int.Parse(version.Replace(".", ""));
-            int verIOS = int.Parse(dict["VersionIOS"].ToString().Replace(".", ""));
-            int verAndroid = int.Parse(dict["VersionAndroid"].ToString().Replace(".", ""));
+            Version clientVer = ParseVersion(version);
+            Version verIOS = ParseVersion(dict["VersionIOS"].ToString());
+            Version verAndroid = ParseVersion(dict["VersionAndroid"].ToString());
 
             Debug.Log("Client Version : " + clientVer);
             Debug.Log("Version IOS : " + verIOS);
@@ -502,6 +502,15 @@ public class PatchAndLogin : MonoBehaviour {
         }
     }
     #endregion
+
+    private static Version ParseVersion(string v)
+    {
+        string[] parts = v.Trim().Split('.');
+        int[] n = new int[4];
+        for (int i = 0; i < parts.Length && i < 4; i++)
+            n[i] = int.Parse(parts[i]);
+        return new Version(n[0], n[1], n[2], n[3]);
+    }
 
     private void DoProgressBar()
     {
