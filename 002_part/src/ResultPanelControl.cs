@@ -103,7 +103,7 @@ public class ResultPanelControl : MonoBehaviour
         {
             for (int i = 0; i < statNum; i++)
             {
-                if (curStat[i] != tarStat[i])
+                if (curStat[i] != tarStat[i] || finishCount == statNum)
                 {
                     addRate[i] = curAdd[i] * Time.deltaTime / sec;
                     curStat[i] += addRate[i];
@@ -114,7 +114,7 @@ public class ResultPanelControl : MonoBehaviour
                         curStat[i] = tarStat[i];
                         addRate[i] = 0;
 
-                        finishCount++;
+                        if (finishCount < statNum) finishCount++;
                         if (finishCount == statNum)
                         {
                             isAdding = false;
