@@ -39,7 +39,7 @@ public class RoomMatching : Photon.MonoBehaviour {
 		if(isReconnect) {
 			PhotonNetwork.JoinRoom(roomReconnectName);
 		} else if(isMaster) {
-			PhotonNetwork.CreateRoom(InfoManager.instance.myPlayer.userID + "_" + System.DateTime.Now.Ticks);
+			PhotonNetwork.CreateRoom(InfoManager.instance.myPlayer.userID + "_" + System.DateTime.Now.Ticks, new RoomOptions() { MaxPlayers = (byte)maxPlayer }, null);
 		} else {
 			PhotonNetwork.JoinRoom(SessionUpdate.instance.roomName);
 		}

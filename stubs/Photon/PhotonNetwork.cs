@@ -57,10 +57,16 @@ public static class PhotonNetwork
 
 	public static bool CreateRoom(string roomName)
 	{
+		return CreateRoom(roomName, null, null);
+	}
+
+	/// <summary>Creates the room with its options (MaxPlayers: 0 is no limit); the lobby is not kept.</summary>
+	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
+	{
 		if (!connected || room != null) { Debug.LogError("CreateRoom failed: not connected, or already in a room."); return false; }
 		if (offline)
 		{
-			Enter(new Room(roomName));
+			Enter(new Room(roomName) { MaxPlayers = roomOptions?.MaxPlayers ?? 0 });
 			Send("OnCreatedRoom");
 			Send("OnJoinedRoom");
 			return true;
@@ -68,7 +74,7 @@ public static class PhotonNetwork
 		Answer(() =>
 		{
 			if (rooms.ContainsKey(roomName)) { Send("OnPhotonCreateRoomFailed", new object[] { 32766, "A game with the specified id already exist." }); return; }
-			rooms[roomName] = new Room(roomName);
+			rooms[roomName] = new Room(roomName) { MaxPlayers = roomOptions?.MaxPlayers ?? 0 };
 			Enter(rooms[roomName]);
 			Send("OnCreatedRoom");
 			Send("OnJoinedRoom");
@@ -82,6 +88,7 @@ public static class PhotonNetwork
 		Answer(() =>
 		{
 			if (!rooms.TryGetValue(roomName, out Room r) || !r.IsOpen) { Send("OnPhotonJoinRoomFailed", new object[] { 32758, "Game does not exist" }); return; }
+			if (r.MaxPlayers > 0 && r.players.Count >= r.MaxPlayers) { Send("OnPhotonJoinRoomFailed", new object[] { 32765, "Game full" }); return; }
 			Enter(r);
 			Send("OnJoinedRoom");
 		});

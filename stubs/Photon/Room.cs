@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN's Room, PhotonPlayer and ExitGames.Client.Photon.Hashtable: a room of this
+// Stand-in for Photon PUN's Room, RoomOptions, TypedLobby, PhotonPlayer and ExitGames.Client.Photon.Hashtable: a room of this
 // process with its players and custom properties.
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -34,6 +34,7 @@ public class Room
 	public string name { get { return Name; } }
 	public bool IsOpen { get; set; } = true;
 	public bool IsVisible { get; set; } = true;
+	public byte MaxPlayers { get; set; }
 	public Hashtable CustomProperties { get; } = new Hashtable();
 
 	public void SetCustomProperties(Hashtable propertiesToSet) { CustomProperties.Merge(propertiesToSet); }
@@ -47,3 +48,12 @@ public class PhotonPlayer
 
 	public void SetCustomProperties(Hashtable propertiesToSet) { CustomProperties.Merge(propertiesToSet); }
 }
+
+/// <summary>The options a room is created with.</summary>
+public class RoomOptions
+{
+	public byte MaxPlayers { get; set; }
+}
+
+/// <summary>The lobby a room is listed in.</summary>
+public class TypedLobby { }
