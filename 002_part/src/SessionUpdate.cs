@@ -67,16 +67,19 @@ public class SessionUpdate : MonoBehaviour
 	{
 		for (;;)
 		{
-			CallWWWManager.DataOption dO = new CallWWWManager.DataOption();
-			dO.fieldName.Add("userid");
-			dO.fieldName.Add("udid");
-			dO.fieldName.Add("amountfriend");
-			dO.fieldName.Add("amountfriendinv");
-			dO.fieldParam.Add(SaveDataOnDevice.GetUDID());
-			dO.fieldParam.Add(SystemInfo.deviceUniqueIdentifier);
-			dO.fieldParam.Add(InfoManager.instance.friendIDList.Count - 1);
-			dO.fieldParam.Add(InfoManager.instance.friendRequestWindowObject.Count);
-			yield return base.StartCoroutine(CallWWWManager.Instance.WaitCallWWW("Session", new CallWWWManager.FunctionCallback(this.Callback_Session), dO, false, string.Empty));
+			if (InfoManager.instance != null)
+			{
+				CallWWWManager.DataOption dO = new CallWWWManager.DataOption();
+				dO.fieldName.Add("userid");
+				dO.fieldName.Add("udid");
+				dO.fieldName.Add("amountfriend");
+				dO.fieldName.Add("amountfriendinv");
+				dO.fieldParam.Add(SaveDataOnDevice.GetUDID());
+				dO.fieldParam.Add(SystemInfo.deviceUniqueIdentifier);
+				dO.fieldParam.Add(InfoManager.instance.friendIDList.Count - 1);
+				dO.fieldParam.Add(InfoManager.instance.friendRequestWindowObject.Count);
+				yield return base.StartCoroutine(CallWWWManager.Instance.WaitCallWWW("Session", new CallWWWManager.FunctionCallback(this.Callback_Session), dO, false, string.Empty));
+			}
 			yield return new WaitForSeconds(this.refreshRate);
 		}
 	}
