@@ -399,7 +399,7 @@ public class SettingHeroData : MonoBehaviour {
 
 		WWWForm form = new WWWForm();
 		form.AddField("typeaction", typeActionStr);
-		form.AddField("heroid", input_HeroID.text);
+		form.AddField("heroid", typeAction == TypeAction.Delete ? input_SelectHeroID.options[ input_SelectHeroID.value ].text : input_HeroID.text);
 		form.AddField("herouiid", input_HeroUIID.text);
 		form.AddField("heronameen", input_HeroNameEN.text);
 		form.AddField("heronameth", input_HeroNameTH.text);
@@ -407,7 +407,7 @@ public class SettingHeroData : MonoBehaviour {
 		form.AddField("goldprice", input_GoldPrice.text);
 		form.AddField("gemprice", input_GemPrice.text);
 		form.AddField("codeunlock", input_CodeUnlock.text);
-		form.AddField("sellamount", string.Empty);
+		form.AddField("sellamount", input_SellAmount.text);
 		form.AddField("skill1", input_Skill_1.text);
 		form.AddField("skill2", input_Skill_2.text);
 		form.AddField("skill3", input_Skill_3.text);
