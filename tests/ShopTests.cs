@@ -126,6 +126,10 @@ public class ShopTests
         Do("call MessageDialog ButtonOk", "call UIShop ButtonCloseWindowCraftCubic", "call ItemObject@CraftSlots#0 SelectThisItemInInventory", "call UIShop ButtonCraftItemRandom", "wait 1");
         Assert.Equal("R", Store.Rank(me.Items.Single().ID));
         Assert.Equal(500, me.Gold);
+        Server.Stop();
+        Do("call ShopManager WaitCraftItemCubic " + me.Items.Single().Slot, "wait 1");
+        Assert.Equal(Msg("Error"), Dialog());
+        Assert.False(InfoManager.instance.uiInfo.loadingScreen.activeSelf);   // a failed call lets go of the shop
     }
 
     [Fact]

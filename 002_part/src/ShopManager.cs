@@ -3456,6 +3456,7 @@ public class ShopManager : MonoBehaviour
         if (result.error != null)
         {
             Debug.Log(result.error);
+            InfoManager.instance.uiInfo.DeactiveLoadingScreen();
             MessageDialog.instance.ShowMessageDialog(
                 LanguageSystem.Instance.GetMessage("Error"),
                 null
@@ -3487,6 +3488,7 @@ public class ShopManager : MonoBehaviour
         if (result.error != null)
         {
             Debug.Log(result.error);
+            InfoManager.instance.uiInfo.DeactiveLoadingScreen();
             MessageDialog.instance.ShowMessageDialog(
                 LanguageSystem.Instance.GetMessage("Error"),
                 null
