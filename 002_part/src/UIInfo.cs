@@ -1036,6 +1036,8 @@ public class UIInfo : MonoBehaviour
 
         griftbox.griftboxRoot.gameObject.SetActive(false);
         griftbox.itemRoot.gameObject.SetActive(true);
+        // the first prize is the chosen box's: box 0 shows the one drawn in the chosen box's place
+        griftboxs[0] = griftboxs[Array.IndexOf(griftboxObjList, griftbox)];
 
         yield return new WaitForSeconds(1f);
 
