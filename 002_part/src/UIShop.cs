@@ -2606,6 +2606,12 @@ public class UIShop : MonoBehaviour {
 
 		if (idModelBundle != string.Empty)
 		{
+			if (renderTexture != null)
+			{
+				cameraRenderTexture.targetTexture = null;
+				renderTexture.Release();
+				Destroy(renderTexture);
+			}
 			renderTexture = new RenderTexture(1024, 1024, 24);
 			renderTexture.format = RenderTextureFormat.ARGB32;
 			renderTexture.depth = 24;

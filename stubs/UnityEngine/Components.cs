@@ -29,6 +29,7 @@ namespace UnityEngine
         {
             this.width = width; this.height = height; this.depth = depth; this.format = format;
         }
+        public void Release() { }
     }
 
     public class Sprite : Object
