@@ -59,6 +59,8 @@ namespace Host
             string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (w.Length == 0 || w[0].StartsWith("#")) return true;
             Console.WriteLine("> " + line.Trim());
+            try
+            {
             switch (w[0])
             {
                 case "quit": return false;
@@ -87,6 +89,8 @@ namespace Host
                         + ", portrait " + Screen.autorotateToPortrait + "/" + Screen.autorotateToPortraitUpsideDown + ", frame rate " + Application.targetFrameRate + ", sleep timeout " + Screen.sleepTimeout);
                     return true;
             }
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is OverflowException) { Console.WriteLine("[Host] " + e.Message); }
             Console.WriteLine("[Host] commands: call <Component>[@Grid][#n] <Method> [args], click [x y], move x y, button <object>[#n], type <object> <text>, wait <seconds>, frames <n>, show, screen, quit");
             return true;
         }
