@@ -48,6 +48,8 @@ public class MainMenuTests
         Player me = Boot();
         Assert.NotEmpty(Data.Instance.heroList);
         Assert.NotEmpty(Data.Instance.islandList);
+        DataObject lv5 = Data.Instance.GetHeroWithStatus("Hero0002", 5);   // score and control 1.2, and 40 % more at level 5
+        Assert.Equal((1.68, 1.68), (Math.Round(lv5.statScore, 2), Math.Round(lv5.statControl, 2)));
         Assert.Equal(me.Gold.ToString(), TextOf("Gold"));
         Assert.Equal(me.Gem.ToString(), TextOf("Gem"));
         Assert.Equal(me.Meat.ToString(), TextOf("Meat"));
@@ -190,6 +192,9 @@ public class MainMenuTests
         string inviter = LanguageSystem.Instance.GetMessage("Inviter");
         Assert.Equal(new[] { inviter + " 2", inviter + " 7" }, rewards.Select(r => r.textAmountInv.text));
         Assert.False(Info.uiInfo.loadingScreen.activeSelf);
+        Store.D["invite"] = JsonNode.Parse("[]");
+        Do("call InfoManager ButtonWindowFriend", "wait 1");
+        Assert.Empty(In<RewardObject>("InviteRewards"));
     }
 
     [Fact]
@@ -342,6 +347,11 @@ public class MainMenuTests
         Assert.InRange(bob.timeCount, 50, 57);
         Info.Callback_SendFriendPoint(new Result { text = "Fail" });
         Assert.InRange(bob.timeCount, 50, 57);
+        Info.RefreshFriendCoolDown();   // the friend list drawn again keeps one countdown
+        Engine.Run(1f);
+        Info.Callback_SendFriendPoint(new Result { text = "Success|{\"FriendUserID\":\"bob\",\"TimeLast\":1000,\"TimeFinish\":1060}" });
+        Engine.Run(3.1f);
+        Assert.InRange(Info.friendIDList.First(f => f.userID == "bob").timeCount, 56, 57);
     }
 
     [Fact]
@@ -356,6 +366,8 @@ public class MainMenuTests
         Assert.Equal("10+", Info.uiInfo.notiAountInbox.text);
         Info.Callback_GetMailListNotShow(new Result { text = "Nothing return form www" });
         Assert.Empty(Info.inboxObjectList);
+        Info.Callback_GetMailListNotShow(new Result { text = Mail(3).Replace("Gold0001", "Pet01") });
+        Assert.Equal(new[] { "s3" }, Info.inboxObjectList.Select(m => m.hashItem));
     }
 
     [Fact]
