@@ -117,13 +117,16 @@ public class ShopTests
     [Fact]
     public void CraftNeedsASelectionAndResourcesAndBuildsTheNextRank()
     {
-        Player me = Boot(p => { Give(p.Items, p, "Item0001"); Give(p.Crafts, p, "Craft0002", 1); });
+        Player me = Boot(p => { Give(p.Items, p, "Item0001"); Give(p.Crafts, p, "Craft0002", 1);
+                                Store.List("catalog.ItemData").First(x => Store.S(x["ItemID"]) == "Item0001")["ResourceID3"] = "Craft0099"; });   // a resource with no craft data
         Do("call InfoManager ButtonShowCraftItemWindow", "call UIShop ButtonCraftItemRandom");
         Assert.Equal(Msg("Please select item"), Dialog());
         Do("call MessageDialog ButtonOk", "call ShopManager GetDataItemInventory", "wait 1", "call UIShop ButtonOpenWindowCraftCubic",
            "call ItemObject@CubicWindow SelectThisItemInInventory", "call ItemObject@MaterialKinds#0 SelectThisItemInInventory", "call ShopManager CraftItemCubic", "wait 1");
         Assert.Equal(Msg("EmptyResource"), Dialog());
-        Do("call MessageDialog ButtonOk", "call UIShop ButtonCloseWindowCraftCubic", "call ItemObject@CraftSlots#0 SelectThisItemInInventory", "call UIShop ButtonCraftItemRandom", "wait 1");
+        Do("call MessageDialog ButtonOk", "call UIShop ButtonCloseWindowCraftCubic", "call ItemObject@CraftSlots#0 SelectThisItemInInventory");
+        Assert.Equal("<color=red>0</color>/<color=orange>0</color>", Shop.itemCraftList[2].passiveText.text);
+        Do("call UIShop ButtonCraftItemRandom", "wait 1");
         Assert.Equal("R", Store.Rank(me.Items.Single().ID));
         Assert.Equal(500, me.Gold);
         Server.Stop();

@@ -860,9 +860,9 @@ public class ItemObject : MonoBehaviour
                     {
 
                         DataObject DataCraft = Data.Instance.GetCraftData(resourceID[i]);
-                        ShopManager.instance.uiShop.itemCraftList[i].imgItem.sprite = LoadingAssetBundle.Instance.LoadSpriteABs(DataCraft.uiid);
                         if(DataCraft != null)
                         {
+                            ShopManager.instance.uiShop.itemCraftList[i].imgItem.sprite = LoadingAssetBundle.Instance.LoadSpriteABs(DataCraft.uiid);
                             ShopManager.instance.uiShop.itemCraftList[i].SetRankColorItem(DataCraft.rank);
                         }
                         ShopManager.InventoryItem Invenitem = ShopManager.instance.GetInventoryCraft(resourceID[i]);
